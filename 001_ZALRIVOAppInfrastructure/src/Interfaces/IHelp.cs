@@ -1,0 +1,9 @@
+namespace ZALRIVO.App.Infrastructure.Interfaces
+{
+    public interface IHelp
+    {
+        void ShowContents();
+        void ShowTopic(string topic);
+        void SetLanguage(string language);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.Element
+{
+    public class ControllerELine : Controller
+    {
+    }
+}

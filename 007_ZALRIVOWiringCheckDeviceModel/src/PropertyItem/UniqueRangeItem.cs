@@ -1,0 +1,6 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
+{
+    public class UniqueRangeItem : RangeItem
+    {
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using log4net;
+using ElveRo.PG5;
+using ElveRo.PG5.XmlTemplateManager;
+
+namespace ZALRIVO.WiringCheck.DeviceTemplate
+{
+    public class SingletonTemplateMgr : LanverexObjectManager
+    {
+        private static readonly ILog log = LogManager.GetLogger(typeof(SingletonTemplateMgr));
+        private static volatile SingletonTemplateMgr instance;
+        private static readonly object syncRoot = new Object();
+        private static string langugage = "en";
+        private static VersionEx templateVersionStruct;
+        private static VersionEx templateVersionContent;
+
+        public static string TemplateLanguage
+        {
+            get { return langugage; }
+            set
+            {
+                langugage = value;
+                LoadTemplates();
+            }
+        }
+
+        private SingletonTemplateMgr()
+        {
+            LanverexLib.GetTemplateVersion(out templateVersionStruct, out templateVersionContent);
+        }
+
+        public static SingletonTemplateMgr Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    lock (syncRoot)
+                    {
+                        if (instance == null)
+                        {
+                            try
+                            {
+                                instance = new SingletonTemplateMgr();
+                                log.InfoFormat("LoadIndex {0} / {1}", templateVersionStruct, templateVersionContent);
+                            }
+                            catch (DllNotFoundException e)
+                            {
+                                log.ErrorFormat("Could not load saialib: {0}", e.Message);
+                                throw;
+                            }
+
+                            LoadTemplates();
+                        }
+                    }
+                }
+                return instance;
+            }
+        }
+
+        private static void LoadTemplates()
+        {
+            if (instance == null) return;
+
+            if (!instance.LoadIndex(TemplateLanguage, templateVersionStruct, templateVersionContent))
+            {
+                log.ErrorFormat("Cannot load templates index {0} / {1}", templateVersionStruct, templateVersionContent);
+                log.Error("Make sure that the values templateVersionStruct and templateVersionContent");
+                log.Error("in file \"SingletonTemplateMgr.cs\" are maching the template version values");
+            }
+        }
+    }
+}

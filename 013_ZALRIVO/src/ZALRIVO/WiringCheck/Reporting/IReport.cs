@@ -1,0 +1,11 @@
+namespace ZALRIVO.WiringCheck.Reporting
+{
+    internal interface IReport
+    {
+        #region Public methods
+
+        string CreateReport(string name);
+
+        #endregion
+    }
+}

@@ -1,0 +1,70 @@
+/*
+ * Stand-in for Prism 5 (Microsoft.Practices.Prism.Interactivity.InteractionRequest), which is not
+ * served: a view model raises a request, a view shows it and calls the callback. No WPF type.
+ */
+using System;
+
+namespace Microsoft.Practices.Prism.Interactivity.InteractionRequest
+{
+    public interface INotification
+    {
+        string Title { get; set; }
+        object Content { get; set; }
+    }
+
+    public class Notification : INotification
+    {
+        public string Title { get; set; }
+        public object Content { get; set; }
+    }
+
+    public interface IConfirmation : INotification
+    {
+        bool Confirmed { get; set; }
+    }
+
+    public class Confirmation : Notification, IConfirmation
+    {
+        public bool Confirmed { get; set; }
+    }
+
+    public interface IInteractionRequestAware
+    {
+        INotification Notification { get; set; }
+        Action FinishInteraction { get; set; }
+    }
+
+    public class InteractionRequestedEventArgs : EventArgs
+    {
+        public InteractionRequestedEventArgs(INotification context, Action callback)
+        {
+            Context = context;
+            Callback = callback;
+        }
+
+        public INotification Context { get; private set; }
+        public Action Callback { get; private set; }
+    }
+
+    public interface IInteractionRequest
+    {
+        event EventHandler<InteractionRequestedEventArgs> Raised;
+    }
+
+    public class InteractionRequest<T> : IInteractionRequest where T : INotification
+    {
+        public event EventHandler<InteractionRequestedEventArgs> Raised;
+
+        public void Raise(T context)
+        {
+            Raise(context, c => { });
+        }
+
+        public void Raise(T context, Action<T> callback)
+        {
+            var handler = Raised;
+            if (handler != null)
+                handler(this, new InteractionRequestedEventArgs(context, () => { if (callback != null) callback(context); }));
+        }
+    }
+}

@@ -75,7 +75,7 @@ namespace ZALRIVO.WiringCheck.Reporting
                 }
                 catch (Exception)
                 {
-                    name = $"{Path.GetFileNameWithoutExtension(name)}_{n}{Path.GetExtension(name)}";
+                    name = Path.Combine(Path.GetDirectoryName(name), $"{Path.GetFileNameWithoutExtension(name)}_{n}{Path.GetExtension(name)}");
                     return this.GetFileName(name, n + 1);
                 }
             }

@@ -55,7 +55,9 @@ namespace ZALRIVO.WiringCheck.Reporting
             Document document = this.CreateDocument();
             document.UseCmykColor = true;
 
-            PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer(false, PdfFontEmbedding.Default)
+            // The Core build of PDFsharp 6 finds the Windows fonts only when told to.
+            PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+            PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer(false)
                                                   {
                                                       Document = document
                                                   };
@@ -443,7 +445,7 @@ namespace ZALRIVO.WiringCheck.Reporting
                 }
                 catch (Exception)
                 {
-                    name = $"{Path.GetFileNameWithoutExtension(name)}_{n}{Path.GetExtension(name)}";
+                    name = Path.Combine(Path.GetDirectoryName(name), $"{Path.GetFileNameWithoutExtension(name)}_{n}{Path.GetExtension(name)}");
                     return this.GetFileName(name, n + 1);
                 }
             }

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// CsvReport is internal; its tests reach it from the test assembly.
+[assembly: InternalsVisibleTo("Reporting.Tests")]

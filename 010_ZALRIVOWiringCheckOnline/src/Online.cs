@@ -103,13 +103,13 @@ namespace ZALRIVO.WiringCheck.Online
 
         private static PcdSymbol.Type GetPcdSymbolType(InputOutput io)
         {
-            return io is Analog ? PcdSymbol.Type.VALUE : PcdSymbol.Type.BIT;
+            return io is Analog ? PcdSymbol.Type.R : PcdSymbol.Type.F;
         }
         
         private static bool IsSameType(InputOutput io, PcdSymbol.Type type)
         {
-            return io is Analog && PcdSymbol.Type.VALUE == type ||
-                   io is Digital && PcdSymbol.Type.BIT == type;
+            return io is Analog && PcdSymbol.Type.R == type ||
+                   io is Digital && PcdSymbol.Type.F == type;
         }
 
         /// <inheritdoc />

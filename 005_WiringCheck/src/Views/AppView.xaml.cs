@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using WiringCheck.ViewModels;
 using ZALRIVO.App.Infrastructure.Behaviors;
+using ZALRIVO.WiringCheck.Infrastructure.UI;
 
 namespace WiringCheck.Views
 {
@@ -19,6 +20,7 @@ namespace WiringCheck.Views
         {
             InitializeComponent();
             DataContext = viewModel;
+            viewModel.SelectionRequestService.SelectionRequest.Raised += (sender, e) => SelectionWindow.Show(this, e);
         }
     }
 }

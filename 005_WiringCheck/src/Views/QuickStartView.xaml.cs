@@ -1,7 +1,7 @@
 /*
  * Start page exported as QuickStartView for MainRegion. Each instance gets a fresh
- * QuickStartViewModel, whose RecentList fills the left list. The right list has no items source
- * set here.
+ * QuickStartViewModel, whose RecentList fills the left list and whose quick start items fill the
+ * right one.
  */
 using System.Windows.Controls;
 using System.ComponentModel.Composition;

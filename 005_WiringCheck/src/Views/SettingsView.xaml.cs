@@ -30,6 +30,11 @@ namespace WiringCheck.Views
             // Distributor, Author and OK bind through this context. Cancel closes through IsCancel
             // without running SaveCommand, so Options stay as they were.
             DataContext = viewModel;
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "CloseTrigger" && viewModel.CloseTrigger)
+                    Close();
+            };
         }
     }
 }

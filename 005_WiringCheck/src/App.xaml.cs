@@ -42,14 +42,12 @@ namespace WiringCheck
             var menuService = container.GetExportedValue<IMenuService>();
             var shell = new Shell(menuService, container.GetExportedValue<IToolbarService>());
             MainWindow = shell;
-            menuService.RegisterMenuItem(new MenuItemViewModel("/file") { Text = "_File", Order = 1 });
             menuService.RegisterMenuItem(new MenuItemViewModel("/file/exit")
             {
                 Text = "E_xit",
                 Command = new DelegateCommand(shell.Close),
                 Order = 100
             });
-            menuService.RegisterMenuItem(new MenuItemViewModel("/help") { Text = "_Help", Order = 100 });
 
             container.GetExportedValue<IApplication>().Initialize();
             foreach (var module in container.GetExportedValues<IModule>())

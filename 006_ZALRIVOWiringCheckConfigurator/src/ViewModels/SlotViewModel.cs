@@ -42,7 +42,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
             DecrementValueCommand = new DelegateCommand(DecrementValueAction, () => Online.IsOnline);
             IncrementValueCommand = new DelegateCommand(IncrementValueAction, () => Online.IsOnline);
             SetToValueCommand = new DelegateCommand(SetToValueAction, () => Online.IsOnline && CanSetToValue());
-            StatusKeyCommand = new DelegateCommand<IoStatus?>(status => SelectedItem.Status = status ?? IoStatus.Ok);
+            StatusKeyCommand = new DelegateCommand<IoStatus?>(status => SelectedItem.Status = status ?? IoStatus.Functional);
             valueToSetTo = null;
 
             Online.PropertyChanged += (sender, args) =>

@@ -120,7 +120,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.InputOutput
             {
                 SetProperty(ref status, value);
 
-                if (status != IoStatus.Unchecked)
+                if (status != IoStatus.NotVerified)
                 {
                     valueAtCheck = this.value;
                     timestampChecked = DateTime.Now;

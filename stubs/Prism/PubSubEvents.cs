@@ -1,7 +1,7 @@
 /*
  * Stand-in for Prism 5 (Microsoft.Practices.Prism.PubSubEvents), which is not served: the event
- * aggregator and PubSubEvent<T>. UIThread subscribers are called through the SynchronizationContext
- * captured when the aggregator was made, or directly when there is none (tests).
+ * aggregator and PubSubEvent<T>. UIThread subscribers are posted to the SynchronizationContext
+ * captured when the aggregator was made, or called directly when there is none (tests).
  */
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,7 @@ namespace Microsoft.Practices.Prism.PubSubEvents
                 {
                     case ThreadOption.UIThread:
                         var context = SynchronizationContext;
-                        if (context != null && context != System.Threading.SynchronizationContext.Current)
+                        if (context != null)
                             context.Post(o => action((TPayload)o), payload);
                         else
                             action(payload);

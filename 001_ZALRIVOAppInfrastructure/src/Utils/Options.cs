@@ -39,7 +39,7 @@ namespace ZALRIVO.App.Infrastructure.Utils
             get { return Path.Combine(Pathname.Appdata, "Options.xml"); }
         }
 
-        internal static Options Load()
+        private static Options Load()
         {
             if (File.Exists(FileName))
             {

@@ -1,0 +1,7 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
+{
+    public interface IIdentifiable
+    {
+        string Name { get; }
+    }
+}

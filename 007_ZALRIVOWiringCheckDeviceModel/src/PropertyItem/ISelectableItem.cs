@@ -1,0 +1,9 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
+{
+    public interface ISelectableItem
+    {
+        string Name { get; set; }
+
+        string DisplayName { get; set; }
+    }
+}

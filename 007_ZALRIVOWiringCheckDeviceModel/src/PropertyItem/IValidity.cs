@@ -1,0 +1,11 @@
+using System;
+
+namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
+{
+    public interface IValidity
+    {
+        bool IsValid { get; }
+
+        event EventHandler<ValitationEventArgs> ValidityChanged;
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.Visitors
+{
+    /// <summary>
+    ///     Base of the visitors that walk I/O options. The traversal is the one of <see cref="EnterLeaveVisitor" />, so
+    ///     writers and readers meet the options in the same order.
+    /// </summary>
+    public abstract class DefaultIoOptionVisitor : EnterLeaveVisitor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRIVO.WiringCheck.DeviceModel.Visitors
+{
+    public interface IVisitable
+    {
+        void Accept(IVisitor visitor);
+    }
+}

@@ -25,6 +25,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
     using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 
     using Module = ZALRIVO.WiringCheck.DeviceModel.Element.Module;
+    using IContainer = ZALRIVO.WiringCheck.DeviceModel.Element.IContainer;
 
     /// <summary>
     /// ViewModel for project navigation

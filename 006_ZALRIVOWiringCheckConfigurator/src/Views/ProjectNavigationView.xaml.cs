@@ -2,6 +2,9 @@ using ZALRIVO.App.Infrastructure.Behaviors;
 using ZALRIVO.WiringCheck.Configurator.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using System.Windows.Input;
+using ZALRIVO.WiringCheck.DeviceModel.Element;
+using ZALRIVO.WiringCheck.Infrastructure.UI;
 
 namespace ZALRIVO.WiringCheck.Configurator.Views
 {
@@ -24,6 +27,18 @@ namespace ZALRIVO.WiringCheck.Configurator.Views
         {
             InitializeComponent();
             DataContext = vm;
+            vm.SelectionRequest.Raised += (sender, e) => SelectionWindow.Show(this, e);
+        }
+
+        private void OnItemClicked(object sender, MouseButtonEventArgs e)
+        {
+            var vm = (ProjectNavigationViewModel)DataContext;
+            var item = ((ListViewItem)sender).DataContext as IContainer;
+            if (vm.SelectModuleIfNullItemCommand.CanExecute(item))
+            {
+                vm.SelectModuleIfNullItemCommand.Execute(item);
+                vm.SelectItemCommand.Execute();
+            }
         }
     }
 }

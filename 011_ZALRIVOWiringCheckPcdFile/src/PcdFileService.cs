@@ -143,7 +143,7 @@ namespace ZALRIVO.WiringCheck.PcdFile
                 }
             }
             // Update Onboard slots
-            foreach (OnboardSlot result in configuration.FunctionalUnit.Controller.OnboardSlots)
+            foreach (OnboardSlot result in configuration.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
             {
                 foreach (InputOutput io in result.Module.Ios.Where(inputOutput => symbols.ContainsKey(inputOutput.SymbolName)))
                 {

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using ElveRo.PG5.Build.Sasm52;
+using ElveRo.PG5.Build;
+using static ElveRo.PG5.Build.Sasm52;
 using log4net;
 
 namespace ZALRIVO.WiringCheck.PcdFile.PcdBuild

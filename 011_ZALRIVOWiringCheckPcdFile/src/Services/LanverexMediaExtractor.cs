@@ -21,7 +21,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.Services
             }
 
             // Update Onboard slots
-            foreach (OnboardSlot result in config.FunctionalUnit.Controller.OnboardSlots)
+            foreach (OnboardSlot result in config.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
             {
                 OnboardSlot result1 = result;
                 // Get All defined IOs from mapping for the current module

@@ -9,6 +9,7 @@ using ZALRIVO.WiringCheck.DeviceModel;
 using ZALRIVO.WiringCheck.DeviceModel.Element;
 using ZALRIVO.WiringCheck.DeviceModel.Visitors;
 using ZALRIVO.WiringCheck.DeviceTemplate.Extractors;
+using ZALRIVO.WiringCheck.DeviceTemplate.Helpers;
 
 namespace ZALRIVO.WiringCheck.DeviceTemplate
 {

@@ -4,7 +4,7 @@
  * objects (controllers, extensions, modules), their slots and their property lists.
  *
  * Template files: <TemplateList structversion="1.0" contentversion="1.0"> holding
- *   <Object name="{category}_{type}" category="controller|controllereline|extension|module|onboardmodule"
+ *   <Object name="{category}.{type}" category="controller|controllereline|extension|module|onboardmodule"
  *           displayname="PCD3.M5540">
  *     <Description lang="en">...</Description>
  *     <SlotList><Category name="onboardio|onboardslots|slots">
@@ -13,7 +13,7 @@
  *     <PropertyList><Category name="..."><Item name="..."><Default>..</Default>[<Range min max/>]
  *       [<StringList lang="en"><StringItem value="..">text</StringItem></StringList>]</Item></Category></PropertyList>
  *   </Object>
- * Objects are found by full name ("module_pcd3e110") or short name ("pcd3e110").
+ * Objects are found by full name ("module.pcd3e110") or short name ("pcd3e110").
  */
 using System;
 using System.Collections.Generic;
@@ -166,7 +166,7 @@ namespace ElveRo.PG5.XmlTemplateManager
         private static string ShortName(XmlElement obj)
         {
             var name = obj.GetAttribute("name");
-            var prefix = obj.GetAttribute("category") + "_";
+            var prefix = obj.GetAttribute("category") + ".";
             return name.StartsWith(prefix, StringComparison.Ordinal) ? name.Substring(prefix.Length) : name;
         }
 

@@ -7,7 +7,8 @@
  *   /PCD="out.pcd"      the program file to write (relative to the make file's folder)
  *   /PCDTYPE=<type>     the controller type, stored in the program file
  *   /$I"file"           a global include: its text is assembled in front of every source file
- *   "file"              a source file to assemble (in this order); other /switches are accepted
+ *   "file"              a source file to assemble (in this order; ".src" when the name has no
+ *                       extension); other /switches are accepted
  * Source statements (one a line, ';' comment, names case-insensitive):
  *   name EQU F | R          a flag/register allocated from the $AUTO pool of its kind
  *   name EQU F n | R n      a flag/register at address n;   name EQU n   a constant
@@ -337,7 +338,11 @@ int PcdMake(const char *makeFile, uint32_t flags, uint32_t *errors, uint32_t *wa
                            incslen += (size_t)n; incs[incslen++] = '\n'; incs[incslen] = 0; free(t); }
                 }
             } else if (*tok == '/') {
-            } else if (take_name(tok, name, sizeof name) && nsrc < 256) srcs[nsrc++] = strdup(name);
+            } else if (take_name(tok, name, sizeof name) && nsrc < 256) {
+                const char *base = strrchr(name, '/');
+                if (!strchr(base ? base : name, '.') && strlen(name) + 4 < sizeof name) strcat(name, ".src");
+                srcs[nsrc++] = strdup(name);
+            }
             else error(&a, makeFile, line, "bad make line", tok);
             *s = c;
         }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ElveRo.PG5.HelpManagement;
 using ElveRo.PG5.LanguageManagement;
 using ElveRo.PG5.PasswordEval;
+using EventArgsData = ElveRo.PG5.FtpServerUserNameFullDialog.EventArgsData;
 
 #endregion
 

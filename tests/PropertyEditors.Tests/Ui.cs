@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using ElveRo.PG5.XmlPropertyGrid;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PropertyEditors.Tests
+{
+    /// <summary>Answers the dialogs an editor opens, as a user would, from a timer of the dialog's message loop.</summary>
+    internal static class Ui
+    {
+        public delegate string Editor(IWin32Window parent, ElveRo.PG5.HelpManagement.HelpManager help, string value, object def,
+                                      string name, XmlNode node, string device, bool readOnly, XmlPropertiesUpdateIndicator ind);
+
+        /// <summary>Calls an editor the way the property grid does, running <paramref name="answers"/> on the dialogs in turn.</summary>
+        public static string Run(Editor editor, string value, object def, string name, XmlNode node, string device, bool readOnly,
+                                 XmlPropertiesUpdateIndicator ind, params Action<Form>[] answers)
+        {
+            Exception failure = null;
+            int next = 0;
+            Form last = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (form == null || form == last || next >= answers.Length) return;
+                last = form;
+                try { answers[next++](form); }
+                catch (Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
+            };
+            timer.Tick += (s, e) => { if (Application.OpenForms.Count == 0) last = null; };
+            timer.Start();
+            try
+            {
+                string result = editor(null, null, value, def, name, node, device, readOnly, ind ?? new XmlPropertiesUpdateIndicator());
+                if (failure != null) throw new Exception("answering a dialog failed", failure);
+                Assert.Equal(answers.Length, next);
+                return result;
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        public static T Find<T>(Control root, string name = null) where T : Control
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (c is T && (name == null || c.Name == name || c.Text == name)) return (T)c;
+                T found = Find<T>(c, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public static void Click(Form form, string button) => Find<Button>(form, button).PerformClick();
+
+        /// <summary>A user's click on a control (a check box toggles, then raises Click).</summary>
+        public static void UserClick(Control c) =>
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
+
+        /// <summary>Answers a file dialog with <paramref name="path"/>.</summary>
+        public static Action<Form> FileDialog(string path) => f =>
+        {
+            Find<ComboBox>(f, null).Text = path;
+            (Find<Button>(f, "Open") ?? Find<Button>(f, "Save")).PerformClick();
+        };
+
+        public static XmlElement Xml(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc.DocumentElement;
+        }
+    }
+}

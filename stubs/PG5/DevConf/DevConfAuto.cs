@@ -94,7 +94,8 @@ namespace ElveRo.PG5.DevConfAuto
 
             AppendSlots(device, template, (XmlElement)slotList);
 
-            return new DevDocument(doc, CategoryOf(controllerName, template));
+            var data = manager.GetObjectData(controllerName);
+            return new DevDocument(doc, data == null ? string.Empty : data.Category);
         }
 
         public bool PutObjectInSlot(DevDocument document, string objectName, string slotPath, bool askUser)
@@ -188,11 +189,6 @@ namespace ElveRo.PG5.DevConfAuto
                     }
                 }
             }
-        }
-
-        private string CategoryOf(string objectName, XmlElement template)
-        {
-            return objectName.Contains("controllereline") ? "controllereline" : "controller";
         }
     }
 }

@@ -20,7 +20,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
             set
             {
                 langugage = value;
-                LoadTemplates();
+                LoadTemplates(instance);
             }
         }
 
@@ -39,9 +39,10 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
                     {
                         if (instance == null)
                         {
+                            SingletonTemplateMgr created;
                             try
                             {
-                                instance = new SingletonTemplateMgr();
+                                created = new SingletonTemplateMgr();
                                 log.InfoFormat("LoadIndex {0} / {1}", templateVersionStruct, templateVersionContent);
                             }
                             catch (DllNotFoundException e)
@@ -50,7 +51,9 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
                                 throw;
                             }
 
-                            LoadTemplates();
+                            // published only once loaded: other threads read it without the lock
+                            LoadTemplates(created);
+                            instance = created;
                         }
                     }
                 }
@@ -58,11 +61,11 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
             }
         }
 
-        private static void LoadTemplates()
+        private static void LoadTemplates(SingletonTemplateMgr mgr)
         {
-            if (instance == null) return;
+            if (mgr == null) return;
 
-            if (!instance.LoadIndex(TemplateLanguage, templateVersionStruct, templateVersionContent))
+            if (!mgr.LoadIndex(TemplateLanguage, templateVersionStruct, templateVersionContent))
             {
                 log.ErrorFormat("Cannot load templates index {0} / {1}", templateVersionStruct, templateVersionContent);
                 log.Error("Make sure that the values templateVersionStruct and templateVersionContent");

@@ -40,7 +40,7 @@ namespace ElveRo.PG5.XmlTemplateManager
 
     public class LanverexObjectManager
     {
-        private readonly List<XmlElement> objects = new List<XmlElement>();
+        private List<XmlElement> objects = new List<XmlElement>();
         private string language = "en";
 
         /// <summary>Folder of the template files: Templates beside this assembly.</summary>
@@ -57,12 +57,16 @@ namespace ElveRo.PG5.XmlTemplateManager
         /// <summary>Loads every template file of the given versions; texts in the given language (falling back to "en").</summary>
         public bool LoadIndex(string language, VersionEx structVersion, VersionEx contentVersion)
         {
-            objects.Clear();
+            // a new index replaces the old one at once: readers on other threads never see it half loaded
+            var loaded = new List<XmlElement>();
             this.language = string.IsNullOrEmpty(language) ? "en" : language;
 
             var folder = TemplateFolder;
             if (!Directory.Exists(folder))
+            {
+                objects = loaded;
                 return false;
+            }
 
             foreach (var file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
             {
@@ -71,9 +75,10 @@ namespace ElveRo.PG5.XmlTemplateManager
                 var root = doc.DocumentElement;
                 if (!IsVersion(root, "structversion", structVersion) || !IsVersion(root, "contentversion", contentVersion))
                     continue;
-                objects.AddRange(root.SelectNodes("Object").Cast<XmlElement>());
+                loaded.AddRange(root.SelectNodes("Object").Cast<XmlElement>());
             }
-            return objects.Count > 0;
+            objects = loaded;
+            return loaded.Count > 0;
         }
 
         /// <summary>Objects of a category ("controller", "controllereline", ...) whose full name contains filter.</summary>

@@ -32,6 +32,7 @@
  * The DBX bytes are the assembled block: numbers big-endian, strings as their bytes (DBX 6 holds the
  * "[Program]\n...ProgramID=<hex>\n..." text, DBX 13 the I/O description written by IOHandlingDBxBuilder).
  */
+#define _GNU_SOURCE
 #include <ctype.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -132,7 +133,8 @@ static Sym *find_sym(Asm *a, const char *name, int module, int pubonly)
 /* Splits "a, b c" into names, calling add for each. */
 static void each_name(Asm *a, char *list, int module, int line, int extn)
 {
-    for (char *t = strtok(list, ", \t"); t; t = strtok(NULL, ", \t")) {
+    char *save = NULL;
+    for (char *t = strtok_r(list, ", \t", &save); t; t = strtok_r(NULL, ", \t", &save)) {
         if (!valid_name(t)) { error(a, a->modules[module], line, "invalid symbol name", t); continue; }
         GROW(a->refs, a->nrefs, a->caprefs);
         Ref *r = &a->refs[a->nrefs++];
@@ -188,19 +190,20 @@ static void define(Asm *a, int module, int line, const char *name, char *rest)
     Sym s; memset(&s, 0, sizeof s);
     snprintf(s.name, sizeof s.name, "%s", name);
     s.module = module;
-    char *t = strtok(rest, " \t");
+    char *save = NULL;
+    char *t = strtok_r(rest, " \t", &save);
     uint32_t v;
     if (!t) { error(a, file, line, "EQU without value for", name); return; }
     if ((toupper((unsigned char)t[0]) == 'F' || toupper((unsigned char)t[0]) == 'R')
         && (t[1] == 0 || isdigit((unsigned char)t[1]))) {
         s.type = toupper((unsigned char)t[0]) == 'F' ? T_FLAG : T_REG;
-        char *addr = t[1] ? t + 1 : strtok(NULL, " \t");
+        char *addr = t[1] ? t + 1 : strtok_r(NULL, " \t", &save);
         if (!addr) s.dyn = 1;
         else if (!parse_number(addr, &s.value)) { error(a, file, line, "bad address for", name); return; }
     } else if (parse_number(t, &v)) {
         s.type = T_CONST; s.value = v;
     } else { error(a, file, line, "unsupported EQU for", name); return; }
-    if (strtok(NULL, " \t")) { error(a, file, line, "extra text after EQU of", name); return; }
+    if (strtok_r(NULL, " \t", &save)) { error(a, file, line, "extra text after EQU of", name); return; }
     GROW(a->syms, a->nsyms, a->capsyms);
     a->syms[a->nsyms++] = s;
 }
@@ -523,13 +526,13 @@ static uint32_t type_flag(int type)
     return 0;
 }
 
-static DataList *sort_list;
-static int sort_by;
-static int cmp_sym(const void *x, const void *y)
+static int cmp_sym(const void *x, const void *y, void *arg)
 {
-    Sym *a = &sort_list->syms[*(const int *)x], *b = &sort_list->syms[*(const int *)y];
+    DataList *d = ((void **)arg)[0];
+    int by = *(int *)((void **)arg)[1];
+    Sym *a = &d->syms[*(const int *)x], *b = &d->syms[*(const int *)y];
     int c = 0;
-    switch (sort_by) {
+    switch (by) {
     case 0: c = a->type - b->type; if (!c) c = (a->value > b->value) - (a->value < b->value); break;
     case 1: c = (a->value > b->value) - (a->value < b->value); break;
     case 3: c = a->module - b->module; break;
@@ -555,8 +558,8 @@ int PcdDataListBuild(HPCDDATALIST h, const PCDDATAFILTER *f, int sortBy)
         if (f->byValue && s->value != f->value) continue;
         d->list[d->nlist++] = i;
     }
-    sort_list = d; sort_by = sortBy;
-    qsort(d->list, (size_t)d->nlist, sizeof(int), cmp_sym);
+    void *arg[2] = { d, &sortBy };
+    qsort_r(d->list, (size_t)d->nlist, sizeof(int), cmp_sym, arg);
     return d->nlist;
 }
 

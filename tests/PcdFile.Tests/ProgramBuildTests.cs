@@ -11,6 +11,9 @@ using ZALRIVO.WiringCheck.DeviceModel.InputOutput;
 using ZALRIVO.WiringCheck.DeviceTemplate;
 using ZALRIVO.WiringCheck.PcdFile;
 
+// The device file writer works on static state (DevTool.xDeviceRoot): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PcdFile.Tests
 {
     /// <summary>Program build for download (J13) and configuration from uploaded files (J14), through PcdFileService.</summary>

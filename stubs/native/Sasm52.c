@@ -30,7 +30,8 @@
  *   DBX <number> <byte count>\n<exactly that many bytes>\nEDBX  (one per data block)
  * <type>: 3 flag, 5 register, 6 constant; <value>: decimal address or value; <scope>: PUBL or LOCAL.
  * The DBX bytes are the assembled block: numbers big-endian, strings as their bytes (DBX 6 holds the
- * "[Program]\n...ProgramID=<hex>\n..." text, DBX 13 the I/O description written by IOHandlingDBxBuilder).
+ * "[Program]\n...ProgramID=<hex>\n..." text, DBX 13 the I/O description written by IOHandlingDBxBuilder;
+ * an E-Line program has no DBX 13).
  */
 #define _GNU_SOURCE
 #include <ctype.h>

@@ -173,6 +173,12 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                         {
                             wiringCheckContext.HasConfigurationChangedSinceLastSave = true;
                         };
+                    selectedItem.PropertyChanged +=
+                        (sender, args) =>
+                        {
+                            if (args.PropertyName == "SymbolName" || args.PropertyName == "Comment")
+                                wiringCheckContext.HasConfigurationChangedSinceLastSave = true;
+                        };
                 }
             }
         }
@@ -184,11 +190,11 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
             {
                 SetProperty(ref stringToSetTo, value);
                 double result;
-                if (double.TryParse(value.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out result)
-                    && SelectedItem is Analog)
+                if (double.TryParse(value.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                 {
-                    valueToSetTo =
-                        ((Analog)SelectedItem).Converter.CovertBackTo(result);
+                    valueToSetTo = SelectedItem is Analog
+                        ? ((Analog)SelectedItem).Converter.CovertBackTo(result)
+                        : (int)result;
                 }
                 else
                     valueToSetTo = null;
@@ -200,6 +206,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         private void ValidateProperty([CallerMemberName]string propertyName = null)
         {
             if (propertyName != "StringValueToSetTo") return;
+            ClearErrors(propertyName);
             if (string.IsNullOrEmpty(StringValueToSetTo)) return;
             var rangeItem = GetRangeItemFromSelectedIo();
             if (rangeItem == null) return;

@@ -2,6 +2,7 @@ using ZALRIVO.App.Infrastructure.Behaviors;
 using ZALRIVO.WiringCheck.Configurator.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace ZALRIVO.WiringCheck.Configurator.Views
 {
@@ -24,6 +25,12 @@ namespace ZALRIVO.WiringCheck.Configurator.Views
         {
             InitializeComponent();
             DataContext = vm;
+        }
+
+        // A row whose symbol name or comment is being edited becomes the selected I/O.
+        private void OnIoFocused(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            ((ListViewItem)sender).IsSelected = true;
         }
     }
 }

@@ -133,9 +133,14 @@ namespace DeviceModel.Tests
 
             var switchMode = Build.Selection("mode0to3", "switch", "switch", "pushbutton");
             var debounce = Build.Selection("filtertime0to3", "8", "1", "8");
-            var release = Build.Selection("filtertime0to3", "50", "50");
+            var release = Build.Selection("filtertime0to3", "8", "8", "50");
             var digitalMode = new DigitalInputModeOption(switchMode, debounce, release) { ReadOnly = true };
             Assert.True(release.ReadOnly);
+            debounce.Select("1");
+            Assert.Equal("8", release.SelectedItem.Name);
+            release.Select("50");
+            debounce.Select("8");
+            Assert.Equal("8", release.SelectedItem.Name);
             Assert.Equal(new IIoOption[] { switchMode, debounce, release }, digitalMode.GetChildOptions());
         }
 

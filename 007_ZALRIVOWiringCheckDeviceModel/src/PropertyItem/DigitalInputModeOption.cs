@@ -5,7 +5,8 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
 {
     /// <summary>
     ///     This class groups the input mode options of a range of digital inputs: switch mode, debounce time and
-    ///     release time (the hidden items of the filter time).
+    ///     release time (the hidden items of the filter time). Debounce and release time are one property of the
+    ///     device: choosing a time in one selects the same time in the other.
     /// </summary>
     public class DigitalInputModeOption : IoOption, IVisitable
     {
@@ -22,11 +23,25 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
             this.debounceTimeSelection = debounceTimeSelection;
             this.releaseTimeSelection = releaseTimeSelection;
 
+            LinkSelection(this.debounceTimeSelection, this.releaseTimeSelection);
+            LinkSelection(this.releaseTimeSelection, this.debounceTimeSelection);
+
             foreach (var option in Parts)
             {
                 option.IoOptionChanged += OnIoOptionChanged;
                 option.ValidityChanged += BubbleOnValidityChanged;
             }
+        }
+
+        private static void LinkSelection(SelectionOption source, SelectionOption target)
+        {
+            source.PropertyChanged += (sender, args) =>
+                {
+                    if (args.PropertyName == "SelectedItem" && source.SelectedItem != null)
+                    {
+                        target.Select(source.SelectedItem.Name);
+                    }
+                };
         }
 
         public SelectionOption SwitchModeSelection

@@ -57,7 +57,7 @@ namespace ZALRIVO.WiringCheck.Reporting
 
             // The Core build of PDFsharp 6 finds the Windows fonts only when told to.
             PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
-            PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer(false)
+            PdfDocumentRenderer pdfRenderer = new PdfDocumentRenderer()
                                                   {
                                                       Document = document
                                                   };

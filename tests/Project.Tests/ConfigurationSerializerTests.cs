@@ -108,6 +108,9 @@ namespace Project.Tests
         public void SaveThenLoad_KeepsTheWholeConfiguration()
         {
             var configuration = Build("plant.wcproj");
+            new ConfigurationSerializer().Save(configuration);
+            // A second save replaces the project file.
+            configuration.FunctionalUnit.Controller.OnboardSlots[1].Module.Ios[0].Comment = "second save";
             var expected = Describe(configuration);
             Assert.Contains("Functional 2020-05-04T03:02:01", expected);
             Assert.Contains("NotFunctional", expected);

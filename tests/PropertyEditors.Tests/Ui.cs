@@ -24,13 +24,27 @@ namespace PropertyEditors.Tests
             int next = 0;
             Form last = null;
             var timer = new Timer { Interval = 100 };
+            DateTime progress = DateTime.Now;
             timer.Tick += (s, e) =>
             {
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (form != null && DateTime.Now - progress > TimeSpan.FromSeconds(10))
+                {   // a dialog nobody answers: fail instead of hanging
+                    failure = failure ?? new TimeoutException("dialog left open: " + form.Text);
+                    form.DialogResult = DialogResult.Cancel;
+                    form.Close();
+                    return;
+                }
                 if (form == null || form == last || next >= answers.Length) return;
                 last = form;
-                try { answers[next++](form); }
-                catch (Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
+                progress = DateTime.Now;
+                Action<Form> answer = answers[next++];
+                // answered after this tick returns, so that a dialog the answer opens gets its own ticks
+                form.BeginInvoke((MethodInvoker)(() =>
+                {
+                    try { answer(form); }
+                    catch (Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
+                }));
             };
             timer.Tick += (s, e) => { if (Application.OpenForms.Count == 0) last = null; };
             timer.Start();
@@ -68,7 +82,7 @@ namespace PropertyEditors.Tests
         /// <summary>Answers a file dialog with <paramref name="path"/>.</summary>
         public static Action<Form> FileDialog(string path) => f =>
         {
-            Find<ComboBox>(f, null).Text = path;
+            f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).First().Text = path;
             (Find<Button>(f, "Open") ?? Find<Button>(f, "Save")).PerformClick();
         };
 

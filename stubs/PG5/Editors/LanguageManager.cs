@@ -88,7 +88,8 @@ namespace ElveRo.PG5.LanguageManagement
         private static Dictionary<string, Dictionary<string, string>> Load()
         {
             var result = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
-            string dir = Path.Combine(Path.GetDirectoryName(typeof(LanguageManager).Assembly.Location), "Language");
+            // CodeBase: the assembly's own folder, also when a test runner runs a shadow copy
+            string dir = Path.Combine(Path.GetDirectoryName(new Uri(typeof(LanguageManager).Assembly.CodeBase).LocalPath), "Language");
             string file = Path.Combine(dir, "PG5Language." + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName + ".ini");
             if (!File.Exists(file)) file = Path.Combine(dir, "PG5Language.en.ini");
             if (!File.Exists(file)) return result;

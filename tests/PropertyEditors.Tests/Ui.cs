@@ -79,11 +79,15 @@ namespace PropertyEditors.Tests
         public static void UserClick(Control c) =>
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
 
-        /// <summary>Answers a file dialog with <paramref name="path"/>.</summary>
+        /// <summary>Answers a file dialog with <paramref name="path"/>: the user goes to its folder, then names the file.</summary>
         public static Action<Form> FileDialog(string path) => f =>
         {
-            f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).First().Text = path;
-            (Find<Button>(f, "Open") ?? Find<Button>(f, "Save")).PerformClick();
+            ComboBox name = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).First();
+            Button open = Find<Button>(f, "Open") ?? Find<Button>(f, "Save");
+            name.Text = System.IO.Path.GetDirectoryName(path);
+            open.PerformClick();
+            name.Text = System.IO.Path.GetFileName(path);
+            open.PerformClick();
         };
 
         public static XmlElement Xml(string xml)

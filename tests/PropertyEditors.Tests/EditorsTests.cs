@@ -57,8 +57,7 @@ namespace PropertyEditors.Tests
                     var list = Ui.Find<ListView>(f);
                     Assert.Equal("1003", list.Items[3].SubItems[2].Text);
                     var cell = list.Items[2].SubItems[3].Bounds;
-                    typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                        .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                    Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
                     var editor = Ui.Find<ComboBox>(f, "comboBoxEdit");
                     Assert.Equal("50", editor.Text);
                     editor.Text = "777";
@@ -80,9 +79,7 @@ namespace PropertyEditors.Tests
             Assert.Equal("1;2", Ui.Run(PropertyEditor.MotionProfilesDialog, "1;2", value, "Profiles", null, "", true, null, f => Ui.Click(f, "OK")));
         }
 
-        private static void Key(Control c, Keys key) =>
-            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(c, new object[] { new KeyEventArgs(key) });
+        private static void Key(Control c, Keys key) => Ui.Raise(c, "OnKeyDown", new KeyEventArgs(key));
 
         // L8: the country and the time zone rule are written to their properties; a typed rule makes the country the default.
         [Fact]

@@ -32,6 +32,16 @@ namespace PropertyEditors.Tests
                 Assert.Equal(2, nodes.Count);
                 Assert.Equal(new[] { "192.168.1.0", "255.255.255.0", "office" }, new[] { 2, 3, 4 }.Select(i => nodes[0].Cells[i].Text));
                 Assert.Equal("0.0.0.0", nodes[1].Cells[2].Text);
+                var list = Ui.Find<TreeListView>(f);
+                var cell = list.Items[0].SubItems[1].Bounds; // cell 2, in place: the validator marks it and reports
+                Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
+                var editor = Ui.Find<TextBox>(list);
+                editor.Text = "1.2.3";
+                Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Assert.Equal("1.2.3", nodes[0].Cells[2].Text);
+                Assert.Same(Brushes.Red, nodes[0].Cells[2].ForeBrush);
+                Assert.StartsWith("An IP address is not valid", Ui.Find<TextBox>(f, "txtStatus").Text);
+                nodes[0].Cells[2].Text = "192.168.1.0";
                 nodes[1].Cells[2].Text = "300.0.0.1";
                 nodes[1].Cells[3].Text = "0.0.0.0";
                 Ui.Click(f, "OK");

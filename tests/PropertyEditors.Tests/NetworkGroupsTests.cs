@@ -20,8 +20,7 @@ namespace PropertyEditors.Tests
                 Ui.UserClick(Ui.Find<CheckBox>(f, "checkBoxClient"));
                 list.Items[0].Selected = true;
                 Ui.UserClick(Ui.Find<CheckBox>(f, "checkBoxServer"));
-                typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(list, new object[] { System.EventArgs.Empty }); // the hit test answers "no hit"
+                Ui.Raise(list, "OnDoubleClick", System.EventArgs.Empty); // the hit test answers "no hit"
                 Ui.Click(f, "OK");
             });
             Assert.Equal("7;-2147483648", result);

@@ -76,8 +76,11 @@ namespace PropertyEditors.Tests
         public static void Click(Form form, string button) => Find<Button>(form, button).PerformClick();
 
         /// <summary>A user's click on a control (a check box toggles, then raises Click).</summary>
-        public static void UserClick(Control c) =>
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
+        public static void UserClick(Control c) => Raise(c, "OnClick", EventArgs.Empty);
+
+        /// <summary>Raises an input event of a control (OnMouseClick, OnKeyDown...) as the user's action would.</summary>
+        public static void Raise(Control c, string method, EventArgs e) =>
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
 
         /// <summary>Answers a file dialog with <paramref name="path"/>: the user goes to its folder, then names the file.</summary>
         public static Action<Form> FileDialog(string path) => f =>

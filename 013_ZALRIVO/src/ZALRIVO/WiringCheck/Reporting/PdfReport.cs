@@ -102,6 +102,8 @@ namespace ZALRIVO.WiringCheck.Reporting
             DefineStyles(document);
 
             PageSetup pageSetup = document.DefaultPageSetup.Clone();
+            // Since MigraDoc 6.2 a cloned page setup keeps its portrait size unless it is reset.
+            pageSetup.ResetPageSize();
 
             if (Utils.Options.Instance.PdfOptions.Orientation == Orientations.Portrait)
             {

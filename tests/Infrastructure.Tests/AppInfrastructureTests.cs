@@ -28,7 +28,7 @@ namespace Infrastructure.Tests
 
     public class AppInfrastructureTests
     {
-        // J5: most recent first, no duplicates, at most ten, removal, and the same list after a restart.
+        // J5: most recent first, no duplicates, at most ten, no unnamed entry, removal, and the same list after a restart.
         [Fact]
         public void RecentFilesKeepOrderAndLimitAcrossRestart()
         {
@@ -39,6 +39,7 @@ namespace Infrastructure.Tests
             for (int i = 0; i < 12; i++)
                 mru.InsertFile("f" + i + ".wcproj");
             mru.InsertFile("F5.wcproj");
+            mru.InsertFile(null);
             mru.RemoveFile("f9.wcproj");
             mru.RemoveFile("absent.wcproj");
             Assert.Equal(14, changes);

@@ -38,6 +38,8 @@ namespace ZALRIVO.App.Infrastructure.Services
 
         public void InsertFile(string filepath)
         {
+            // A configuration opened from a plain .xml has no file name yet: nothing to list.
+            if (string.IsNullOrEmpty(filepath)) return;
             files.RemoveAll(file => string.Equals(file, filepath, StringComparison.OrdinalIgnoreCase));
             files.Insert(0, filepath);
             if (files.Count > MaxFiles)

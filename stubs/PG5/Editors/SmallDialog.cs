@@ -14,6 +14,7 @@ namespace ElveRo.PG5
     public class SmallDialog : Form
     {
         private readonly TableLayoutPanel body;
+        private readonly FlowLayoutPanel buttons;
         private readonly string helpTopic;
         protected readonly LanguageManager languageManager;
 
@@ -25,8 +26,6 @@ namespace ElveRo.PG5
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
             body = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Dock = DockStyle.Top, Padding = new Padding(8) };
             Button ok = new Button { Name = "buttonOK", Text = "OK" };
@@ -35,7 +34,7 @@ namespace ElveRo.PG5
             ok.Click += (s, e) => { if (Accept()) DialogResult = DialogResult.OK; };
             help.Click += (s, e) => ShowHelp();
             HelpRequested += (s, e) => { ShowHelp(); e.Handled = true; };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Dock = DockStyle.Bottom, Padding = new Padding(8) };
+            buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Dock = DockStyle.Bottom, Padding = new Padding(8) };
             buttons.Controls.AddRange(new Control[] { cancel, ok, help });
             Controls.Add(body);
             Controls.Add(buttons);
@@ -70,6 +69,8 @@ namespace ElveRo.PG5
         protected override void OnLoad(EventArgs e)
         {
             languageManager.SetControlLanguage(this);
+            // Sized from its rows and buttons: under Mono an auto-sized form with docked panels is 0 wide.
+            ClientSize = new Size(Math.Max(body.PreferredSize.Width, buttons.PreferredSize.Width), body.PreferredSize.Height + buttons.PreferredSize.Height);
             base.OnLoad(e);
         }
 

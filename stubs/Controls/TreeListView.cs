@@ -21,13 +21,12 @@ public class TreeListView : ListView
         TextBox
     }
 
-    private readonly TextBox editBox = new TextBox { Visible = false, BorderStyle = BorderStyle.FixedSingle };
+    private readonly TextBox editBox = new EditBox { Visible = false, BorderStyle = BorderStyle.FixedSingle };
     private Node.Cell editedCell;
 
     public TreeListView()
     {
         Nodes = new NodeCollection(this);
-        Controls.Add(editBox);
         editBox.KeyDown += EditBox_KeyDown;
         editBox.Leave += (s, e) => EndEdit(true);
     }
@@ -65,10 +64,14 @@ public class TreeListView : ListView
         FocusedCell = cell;
         if (cell.Editor != Editor.TextBox || cell.SubItem == null) return;
         editedCell = cell;
-        Rectangle bounds = cell.SubItem.Bounds;
+        // On the form, over the list: Mono draws a list's rows above the list's own child controls.
+        Form form = FindForm();
+        if (editBox.Parent == null) form.Controls.Add(editBox);
+        Rectangle bounds = form.RectangleToClient(RectangleToScreen(cell.SubItem.Bounds));
         editBox.SetBounds(bounds.X, bounds.Y, Math.Max(bounds.Width, 40), bounds.Height);
         editBox.Text = cell.Text;
         editBox.Visible = true;
+        editBox.BringToFront();
         editBox.Focus();
         editBox.SelectAll();
     }
@@ -106,11 +109,6 @@ public class TreeListView : ListView
         }
     }
 
-    protected override bool IsInputKey(Keys keyData)
-    {
-        return (keyData & Keys.KeyCode) == Keys.Tab && editedCell != null || base.IsInputKey(keyData);
-    }
-
     protected override void OnMouseClick(MouseEventArgs e)
     {
         base.OnMouseClick(e);
@@ -137,6 +135,16 @@ public class TreeListView : ListView
     {
         e.DrawDefault = true;
         base.OnDrawSubItem(e);
+    }
+
+    /// <summary>The in-place editor: takes Enter, Escape and Tab itself, before the dialog's buttons and focus moves do.</summary>
+    private class EditBox : TextBox
+    {
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            return key == Keys.Enter || key == Keys.Escape || key == Keys.Tab || base.IsInputKey(keyData);
+        }
     }
 
     public class NodeCollection

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -52,23 +53,26 @@ namespace PropertyEditors.Tests
         {
             string value = string.Join(";", Enumerable.Range(0, 16).SelectMany(i => new[] { 100 + i, 1000 + i, 50, 50, 5, 5, 100 }));
             string result = Ui.Run(PropertyEditor.MotionProfilesDialog, value, "", "Profiles", null, "", false, null,
-                f =>
+                async f =>
                 {
                     var list = Ui.Find<ListView>(f);
                     Assert.Equal("1003", list.Items[3].SubItems[2].Text);
                     var cell = list.Items[2].SubItems[3].Bounds;
-                    Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
+                    await Ui.MouseClick(list, new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
                     var editor = Ui.Find<ComboBox>(f, "comboBoxEdit");
                     Assert.Equal("50", editor.Text);
-                    editor.Text = "777";
-                    Key(editor, Keys.Tab);
-                    editor.Text = "888";
-                    Key(editor, Keys.Escape);
+                    await Ui.Press("ctrl+a");
+                    await Ui.Type("777");
+                    await Ui.Press("Tab");
+                    await Ui.Press("ctrl+a");
+                    await Ui.Type("888");
+                    await Ui.Press("Escape");
+                    Assert.Equal(DialogResult.None, f.DialogResult);
                     list.Items[3].SubItems[2].Text = "20001";
                     Ui.Click(f, "OK");
                 },
-                box => Ui.Click(box, "OK"),
-                f => { Ui.Find<ListView>(f).Items[3].SubItems[2].Text = "20000"; Ui.Click(f, "OK"); });
+                async box => Ui.Click(box, "OK"),
+                async f => { Ui.Find<ListView>(f).Items[3].SubItems[2].Text = "20000"; Ui.Click(f, "OK"); });
             string[] fields = result.Split(';');
             Assert.Equal(112, fields.Length);
             Assert.Equal(new[] { "777", "50", "20000", "104" }, new[] { 2 * 7 + 2, 2 * 7 + 3, 3 * 7 + 1, 4 * 7 }.Select(i => fields[i]));
@@ -79,8 +83,6 @@ namespace PropertyEditors.Tests
             Assert.Equal("1;2", Ui.Run(PropertyEditor.MotionProfilesDialog, "1;2", value, "Profiles", null, "", true, null, f => Ui.Click(f, "OK")));
         }
 
-        private static void Key(Control c, Keys key) => Ui.Raise(c, "OnKeyDown", new KeyEventArgs(key));
-
         // L8: the country and the time zone rule are written to their properties; a typed rule makes the country the default.
         [Fact]
         public void TimeZoneWritesCountryAndRule()
@@ -89,12 +91,12 @@ namespace PropertyEditors.Tests
                 + "<Item name='rtctimezone'><Desc>Time zone</Desc><Value>CET-1CEST,M3.5.0,M10.5.0/3</Value></Item></Category></P>");
             XmlElement node = props();
             var ind = new XmlPropertiesUpdateIndicator();
-            Assert.Equal("Japan", Ui.Run(PropertyEditor.TimeZoneDaylightSavingTimeDialog, "Switzerland", "Custom", "Country", node, "", false, ind, f =>
+            Assert.Equal("Japan", Ui.Run(PropertyEditor.TimeZoneDaylightSavingTimeDialog, "Switzerland", "Custom", "Country", node, "", false, ind, async f =>
             {
                 var country = Ui.Find<ComboBox>(f, "comboBoxCountry");
                 Assert.Equal("Switzerland", country.Text);
                 country.SelectedItem = "Japan";
-                Ui.Click(f, "buttonOK");
+                await Ui.MouseClick(Ui.Find<Button>(f, "buttonOK"));
             }));
             Assert.True(ind.PropertyUpdated);
             Assert.Equal("JST-9", Value(node, "rtctimezone"));
@@ -119,11 +121,11 @@ namespace PropertyEditors.Tests
                 + "<Item name='timezoneid'><Desc>Id</Desc><Value>none</Value></Item></Category></P>");
             var ind = new XmlPropertiesUpdateIndicator();
             TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().Last();
-            Assert.Equal(zone.DisplayName, Ui.Run(PropertyEditor.TimeZoneDaylightSavingTimeExDialog, "x", "", "Time zone", node, "", false, ind, f =>
+            Assert.Equal(zone.DisplayName, Ui.Run(PropertyEditor.TimeZoneDaylightSavingTimeExDialog, "x", "", "Time zone", node, "", false, ind, async f =>
             {
                 Assert.Equal(-1, Ui.Find<ComboBox>(f, "comboBoxZone").SelectedIndex);
                 Ui.Find<ComboBox>(f, "comboBoxZone").SelectedItem = zone.Id;
-                Ui.Click(f, "buttonOK");
+                await Ui.MouseClick(Ui.Find<Button>(f, "buttonOK"));
             }));
             Assert.Equal(zone.Id, Value(node, "timezoneid"));
             Assert.True(ind.PropertyUpdated);
@@ -133,15 +135,17 @@ namespace PropertyEditors.Tests
         [Fact]
         public void ModemAndBACnetEditorsAndChecks()
         {
-            Assert.Equal("LTE modem", Ui.Run(PropertyEditor.ModemNameDialog, "GSM modem", "", "Modem", null, "", false, null, f =>
+            Assert.Equal("LTE modem", Ui.Run(PropertyEditor.ModemNameDialog, "GSM modem", "", "Modem", null, "", false, null, async f =>
             {
                 Assert.Equal("GSM modem", Ui.Find<ComboBox>(f, "comboBoxModem").Text);
-                Ui.Find<ComboBox>(f, "comboBoxModem").Text = "LTE modem";
-                Ui.Click(f, "buttonOK");
+                await Ui.MouseClick(Ui.Find<ComboBox>(f, "comboBoxModem"), new Point(20, 10));
+                await Ui.Press("ctrl+a");
+                await Ui.Type("LTE modem");
+                await Ui.MouseClick(Ui.Find<Button>(f, "buttonOK"));
             }));
             Assert.Equal("GSM modem", Ui.Run(PropertyEditor.ModemNameDialog, "GSM modem", "", "Modem", null, "", false, null, f => Ui.Click(f, "buttonCancel")));
 
-            Assert.Equal("1,2", Ui.Run(PropertyEditor.BACnetAutoConnectDialog, "1, 2", "", "Auto", null, "", false, null, f => Ui.Click(f, "buttonOK")));
+            Assert.Equal("1,2", Ui.Run(PropertyEditor.BACnetAutoConnectDialog, "1, 2", "", "Auto", null, "", false, null, f => Ui.MouseClick(Ui.Find<Button>(f, "buttonOK"))));
             Assert.Equal("1", Ui.Run(PropertyEditor.BACnetAutoConnectDialog, "1", "", "Auto", null, "", false, null,
                 f => { Ui.Find<TextBox>(f, "textBoxDevices").Text = "x"; Ui.Click(f, "buttonOK"); },
                 box => Ui.Click(box, "OK"),

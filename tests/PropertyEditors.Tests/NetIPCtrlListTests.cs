@@ -26,7 +26,7 @@ namespace PropertyEditors.Tests
         {
             XmlElement node = Acl("ACCEPT");
             var ind = new XmlPropertiesUpdateIndicator();
-            string result = Ui.Run(PropertyEditor.NetIPCtrlListDialog, "", "aclipdialog", "Access list", node, "", false, ind, f =>
+            string result = Ui.Run(PropertyEditor.NetIPCtrlListDialog, "", "aclipdialog", "Access list", node, "", false, ind, async f =>
             {
                 var nodes = Ui.Find<TreeListView>(f).Nodes;
                 Assert.Equal(2, nodes.Count);
@@ -34,14 +34,24 @@ namespace PropertyEditors.Tests
                 Assert.Equal("0.0.0.0", nodes[1].Cells[2].Text);
                 var list = Ui.Find<TreeListView>(f);
                 var cell = list.Items[0].SubItems[1].Bounds; // cell 2, in place: the validator marks it and reports
-                Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
-                var editor = Ui.Find<TextBox>(list);
-                editor.Text = "1.2.3";
-                Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Point middle = new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2);
+                await Ui.MouseClick(list, middle);
+                await Ui.Type("1.2.3");
+                Assert.Equal("1.2.3", f.GetChildAtPoint(f.PointToClient(list.PointToScreen(middle))).Text); // the editor lies over the rows
+                await Ui.Press("Tab"); // accepts, and edits the mask
                 Assert.Equal("1.2.3", nodes[0].Cells[2].Text);
                 Assert.Same(Brushes.Red, nodes[0].Cells[2].ForeBrush);
                 Assert.StartsWith("An IP address is not valid", Ui.Find<TextBox>(f, "txtStatus").Text);
-                nodes[0].Cells[2].Text = "192.168.1.0";
+                Assert.Same(nodes[0].Cells[3], list.FocusedCell);
+                await Ui.Type("x");
+                await Ui.Press("Escape");
+                Assert.Equal(DialogResult.None, f.DialogResult);
+                Assert.Equal("255.255.255.0", nodes[0].Cells[3].Text);
+                await Ui.MouseClick(list, middle);
+                await Ui.Type("192.168.1.0");
+                await Ui.Press("Return");
+                Assert.Equal(DialogResult.None, f.DialogResult);
+                Assert.Equal("192.168.1.0", nodes[0].Cells[2].Text);
                 nodes[1].Cells[2].Text = "300.0.0.1";
                 nodes[1].Cells[3].Text = "0.0.0.0";
                 Ui.Click(f, "OK");

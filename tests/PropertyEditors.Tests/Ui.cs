@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using ElveRo.PG5.XmlPropertyGrid;
@@ -18,7 +21,12 @@ namespace PropertyEditors.Tests
 
         /// <summary>Calls an editor the way the property grid does, running <paramref name="answers"/> on the dialogs in turn.</summary>
         public static string Run(Editor editor, string value, object def, string name, XmlNode node, string device, bool readOnly,
-                                 XmlPropertiesUpdateIndicator ind, params Action<Form>[] answers)
+                                 XmlPropertiesUpdateIndicator ind, params Action<Form>[] answers) =>
+            Run(editor, value, def, name, node, device, readOnly, ind, answers.Select(a => (Func<Form, Task>)(f => { a(f); return Task.CompletedTask; })).ToArray());
+
+        /// <summary>As above, with answers that wait (for real input) while the dialog's own message loop runs.</summary>
+        public static string Run(Editor editor, string value, object def, string name, XmlNode node, string device, bool readOnly,
+                                 XmlPropertiesUpdateIndicator ind, params Func<Form, Task>[] answers)
         {
             Exception failure = null;
             int next = 0;
@@ -38,11 +46,11 @@ namespace PropertyEditors.Tests
                 if (form == null || form == last || next >= answers.Length) return;
                 last = form;
                 progress = DateTime.Now;
-                Action<Form> answer = answers[next++];
+                Func<Form, Task> answer = answers[next++];
                 // answered after this tick returns, so that a dialog the answer opens gets its own ticks
-                form.BeginInvoke((MethodInvoker)(() =>
+                form.BeginInvoke((MethodInvoker)(async () =>
                 {
-                    try { answer(form); }
+                    try { await answer(form); }
                     catch (Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
                 }));
             };
@@ -77,6 +85,28 @@ namespace PropertyEditors.Tests
 
         /// <summary>A user's click on a control (a check box toggles, then raises Click).</summary>
         public static void UserClick(Control c) => Raise(c, "OnClick", EventArgs.Empty);
+
+        /// <summary>A real left click (xdotool, through the X server) at <paramref name="p"/> of a control, by default its middle.</summary>
+        public static Task MouseClick(Control c, Point? p = null)
+        {
+            Point at = c.PointToScreen(p ?? new Point(c.Width / 2, c.Height / 2));
+            return XdoTool("mousemove", at.X.ToString(), at.Y.ToString(), "click", "1");
+        }
+
+        /// <summary>Real key presses (xdotool names: Return, Escape, Tab, ctrl+a) to the focused control.</summary>
+        public static Task Press(params string[] keys) => XdoTool(new[] { "key" }.Concat(keys).ToArray());
+
+        /// <summary>Text typed on the real keyboard into the focused control.</summary>
+        public static Task Type(string text) => XdoTool("type", text);
+
+        /// <summary>Runs xdotool; the awaited delay lets the dialog's message loop (dialog keys included) handle the input.</summary>
+        private static Task XdoTool(params string[] args)
+        {
+            Assert.IsType<WindowsFormsSynchronizationContext>(System.Threading.SynchronizationContext.Current);
+            using (Process p = Process.Start(new ProcessStartInfo("xdotool", string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false }))
+                p.WaitForExit();
+            return Task.Delay(300);
+        }
 
         /// <summary>Raises an input event of a control (OnMouseClick, OnKeyDown...) as the user's action would.</summary>
         public static void Raise(Control c, string method, EventArgs e) =>

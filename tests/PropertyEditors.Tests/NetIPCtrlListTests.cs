@@ -54,7 +54,7 @@ namespace PropertyEditors.Tests
                 Assert.Equal("192.168.1.0", nodes[0].Cells[2].Text);
                 nodes[1].Cells[2].Text = "300.0.0.1";
                 nodes[1].Cells[3].Text = "0.0.0.0";
-                Ui.Click(f, "OK");
+                await Ui.MouseClick(Ui.Find<Button>(f, "OK"));
                 Assert.True(f.Visible);
                 Assert.Same(Brushes.Red, nodes[1].Cells[2].ForeBrush);
                 Assert.Contains("IP address is not valid", Ui.Find<TextBox>(f, "txtStatus").Text);

@@ -272,9 +272,7 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
             //
             if (!validateData())
             {
-                // The OK button's designer DialogResult would close the form; resetting it to None
-                // keeps the dialog open so the red cells can be corrected.
-                this.DialogResult = DialogResult.None; // Stop the dialog closing when validation fails
+                // The dialog stays open so the red cells can be corrected.
                 return;
             }
 
@@ -318,8 +316,10 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
                 // Cancel is the default button, so pressing Enter on the warning keeps the dialog
                 // open; only an explicit OK lets the empty allow-list through.
                 if (MessageBox.Show(LanguageManager.GetMessage("@NetIPCtrlListDialog_WhiteList_Empty"), title, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.OK)
-                    this.DialogResult = DialogResult.None; // Stop the dialog closing when validation fails
+                    return;
             }
+            // Set only once accepted: under Mono a result once set closes the form, even when reset to None.
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

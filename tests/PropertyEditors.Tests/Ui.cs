@@ -108,7 +108,7 @@ namespace PropertyEditors.Tests
             return Task.Delay(300);
         }
 
-        /// <summary>Raises an input event of a control (OnMouseClick, OnKeyDown...) as the user's action would.</summary>
+        /// <summary>Calls a control's event method (OnClick, OnDoubleClick) directly, past the message loop a real input takes.</summary>
         public static void Raise(Control c, string method, EventArgs e) =>
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using ElveRo.SCommWrapper;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Xunit;
+using static Tests.SimulatedController;
 using ZALRIVO.WiringCheck.Configurator.ViewModels;
 using ZALRIVO.WiringCheck.DeviceModel;
 using ZALRIVO.WiringCheck.DeviceModel.Element;
@@ -277,32 +277,6 @@ namespace Configurator.Tests
         private static int Register(InputOutput io)
         {
             return (int)OnController((s, h) => s.PcdRdRTC(h, 'R', io.Address, 1)[0]);
-        }
-
-        // Reads the simulated controller on a connection of its own.
-        private static T OnController<T>(Func<ISComm, uint, T> access)
-        {
-            ISComm scomm = CSComm.CreateObject(AppDomain.CurrentDomain.BaseDirectory);
-            var openData = new tagPCDOPENDATA();
-            uint handle = 0;
-            scomm.PcdConnectChannel(ref handle, ref openData, 0, IntPtr.Zero);
-            try
-            {
-                return access(scomm, handle);
-            }
-            finally
-            {
-                scomm.PcdComClose(handle, 0, IntPtr.Zero);
-            }
-        }
-
-        private static bool Eventually(Func<bool> condition)
-        {
-            for (int i = 0; i < 120 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
         }
     }
 }

@@ -6,8 +6,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using ElveRo.SCommWrapper;
 using Xunit;
+using static Tests.SimulatedController;
 using ZALRIVO.App.Infrastructure.Services;
 using ZALRIVO.App.Infrastructure.Share;
 using ZALRIVO.App.Infrastructure.Utils;
@@ -219,37 +219,6 @@ namespace Online.Tests
         private void SetControllerType(string type)
         {
             File.WriteAllText(Path.Combine(sim, "device.ini"), "[Device]\nType=" + type + "\n");
-        }
-
-        // Reads or writes the simulated controller on a connection of its own.
-        private static T OnController<T>(Func<ISComm, uint, T> access)
-        {
-            ISComm scomm = CSComm.CreateObject(AppDomain.CurrentDomain.BaseDirectory);
-            var openData = new tagPCDOPENDATA();
-            uint handle = 0;
-            scomm.PcdConnectChannel(ref handle, ref openData, 0, IntPtr.Zero);
-            try
-            {
-                return access(scomm, handle);
-            }
-            finally
-            {
-                scomm.PcdComClose(handle, 0, IntPtr.Zero);
-            }
-        }
-
-        private static void OnController(Action<ISComm, uint> access)
-        {
-            OnController((s, h) => { access(s, h); return 0; });
-        }
-
-        private static bool Eventually(Func<bool> condition)
-        {
-            for (int i = 0; i < 120 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
         }
 
         // Acts on the next dialog shown on this thread, then presses the button it returns.

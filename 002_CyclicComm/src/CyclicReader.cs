@@ -120,7 +120,8 @@ namespace CyclicComm
                 {
                     symbol.PcdAccess.Read(readChannel);
                 }
-                Task.Factory.StartNew(() => { OnReadCycleCompleted(new AccessResult(readCollection)); }, CancellationToken.None, TaskCreationOptions.None, scheduler);
+                PcdSymbolCollection readCopy = readCollection.Clone() as PcdSymbolCollection;
+                Task.Factory.StartNew(() => { OnReadCycleCompleted(new AccessResult(readCopy)); }, CancellationToken.None, TaskCreationOptions.None, scheduler);
                 Wait(token);
                 ProcessRequests();
             } while (!token.IsCancellationRequested);

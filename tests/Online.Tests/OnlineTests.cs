@@ -6,6 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CyclicComm;
+using CyclicComm.entities;
+using ElveRo.SCommWrapper;
 using Xunit;
 using static Tests.SimulatedController;
 using ZALRIVO.App.Infrastructure.Services;
@@ -80,6 +83,32 @@ namespace Online.Tests
             OnController((s, h) => s.PcdWrRTC(h, 'R', 500, new[] { 5 }));
             Thread.Sleep(2500);
             Assert.Equal(1234, analog.Ios[0].Value);
+        }
+
+        // J10: a read result keeps the symbols it was read for while the reader takes in the next ones.
+        [Fact]
+        public void CyclicRead_ResultKeepsItsSymbols_WhenOthersAreRegistered()
+        {
+            var manager = new SymbolManager(new PcdConnection(Driver(), new tagPCDOPENDATA()));
+            PcdSymbolCollection first = null;
+            bool secondRead = false;
+            manager.ReadCompleted += (sender, e) =>
+            {
+                if (first == null && e.Symbols.Any(s => s.Address == 500)) { first = e.Symbols; }
+                secondRead |= e.Symbols.Any(s => s.Address == 600);
+            };
+            var symbols = new PcdSymbolCollection();
+            symbols.AddFlag(500, false);
+            manager.RegisterRead(symbols);
+            manager.StartInforming(10);
+            Assert.True(Eventually(() => first != null));
+
+            symbols.Clear();
+            symbols.AddFlag(600, false);
+            manager.RegisterRead(symbols);
+            Assert.True(Eventually(() => secondRead));
+            manager.StopInforming();
+            Assert.Equal(500u, first.Single().Address);
         }
 
         // J12: the edited connection is kept (shown again next time); Cancel keeps the former one.
@@ -214,6 +243,11 @@ namespace Online.Tests
             {
                 io.Address = first + (uint)io.Index;
             }
+        }
+
+        private static ISComm Driver()
+        {
+            return CSComm.CreateObject(AppDomain.CurrentDomain.BaseDirectory);
         }
 
         private void SetControllerType(string type)

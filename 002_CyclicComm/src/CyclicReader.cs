@@ -82,6 +82,7 @@ namespace CyclicComm
 
             if (!IsCycleActive())
             {
+                readChannel.CloseChannel();
                 return;
             }
 

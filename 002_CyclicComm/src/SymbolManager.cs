@@ -146,6 +146,7 @@ namespace CyclicComm
             catch (AggregateException ae)
             {
                 log.ErrorFormat("ReadSymbolsSync {0}", ae.InnerException.Message);
+                readSyncChannel.CloseChannel();
                 return new AccessResult(ae.InnerException);
             }
 

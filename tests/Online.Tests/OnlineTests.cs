@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CyclicComm;
 using CyclicComm.entities;
@@ -109,6 +110,34 @@ namespace Online.Tests
             Assert.True(Eventually(() => secondRead));
             manager.StopInforming();
             Assert.Equal(500u, first.Single().Address);
+        }
+
+        // J10: a controller lost while reading fails the read and closes its channel, in polling and in
+        // a single read.
+        [Fact]
+        public void ControllerLostWhileReading_ClosesTheChannel()
+        {
+            var online = new OnlineService();
+            online.SubscribeIos(templates.GetModuleFromTemplate("module.pcd3a200"));
+            uint polling = OnController((s, h) => h) + 1;
+            online.StartPolling();
+            Assert.True(Connected(polling));
+            Directory.Delete(sim, true);
+            Assert.True(Eventually(() => !Connected(polling)));
+
+            Directory.CreateDirectory(sim);
+            SetControllerType("PCD3.M5540");
+            // Each read loads all 2000 flags of the memory, so the loss below lands mid-read.
+            OnController((s, h) => s.PcdWrOF(h, 'F', 0, 2000, new string('1', 2000)));
+            var symbols = new PcdSymbolCollection();
+            for (uint address = 0; address < 2000; address++) { symbols.AddFlag(address, false); }
+            var manager = new SymbolManager(new PcdConnection(Driver(), new tagPCDOPENDATA()));
+            uint reading = OnController((s, h) => h) + 1;
+            Task<AccessResult> read = Task.Run(() => manager.ReadSymbolsSync(symbols));
+            Assert.True(SpinWait.SpinUntil(() => Connected(reading), 10000));
+            Directory.Delete(sim, true);
+            Assert.True(read.Result.HasError);
+            Assert.False(Connected(reading));
         }
 
         // J12: the edited connection is kept (shown again next time); Cancel keeps the former one.
@@ -248,6 +277,12 @@ namespace Online.Tests
         private static ISComm Driver()
         {
             return CSComm.CreateObject(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        // Handles are counted up, so the next connection after one of OnController gets its handle + 1.
+        private static bool Connected(uint handle)
+        {
+            return Driver().PcdGetOpenData(handle).bConnected;
         }
 
         private void SetControllerType(string type)

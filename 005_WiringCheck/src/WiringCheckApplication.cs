@@ -76,10 +76,7 @@ namespace WiringCheck
 
         private void ShowAboutBox()
         {
-            new AboutBox(Application.Current.MainWindow)
-            {
-                Visibility = Visibility.Visible,               
-            }.ShowDialog();
+            new AboutBox(Application.Current.MainWindow).ShowDialog();
         }
 
         private void InitMenus(IMenuService menuService)

@@ -10,6 +10,8 @@ using ZALRIVO.WiringCheck.DeviceModel.Element;
 using ZALRIVO.WiringCheck.DeviceModel.InputOutput;
 using ZALRIVO.WiringCheck.DeviceTemplate;
 using ZALRIVO.WiringCheck.PcdFile;
+using ZALRIVO.WiringCheck.PcdFile.BlockFiles;
+using ZALRIVO.WiringCheck.PcdFile.PcdBuild;
 
 // The device file writer works on static state (DevTool.xDeviceRoot): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -140,6 +142,26 @@ namespace PcdFile.Tests
 
             Assert.Throws<BuildException>(() => new PcdFileService().CreateFilesForDownload(configuration, parameters));
             Assert.False(File.Exists(parameters.PcdFilePath));
+        }
+
+        [Fact]
+        public void GetAllFlagsAndRegisters_OfAFileThatIsNoProgram_ThrowsSymbolsError()
+        {
+            var file = Path.Combine(folder, "plant.pcd");
+            File.WriteAllText(file, "no program");
+
+            Assert.Throws<SymbolsError>(() => Symbols.GetAllFlagsAndRegisters(file));
+        }
+
+        [Fact]
+        public void ParseDbx_TakesAQuotedStringWhole()
+        {
+            var text = "DBX 13\r\n@2: 4\r\n@2: 1\r\n@0: \"PCD3.W340 left; spare\"\t;name\r\nEDBX\r\n";
+            List<VarSizeBlock> blocks;
+
+            ParseDbx.Parse(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(text))), out blocks);
+
+            Assert.Equal("PCD3.W340 left; spare\0", Encoding.ASCII.GetString(Assert.Single(blocks).Data));
         }
 
         [Fact]

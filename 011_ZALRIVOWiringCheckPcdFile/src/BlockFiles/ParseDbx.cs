@@ -16,7 +16,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
         private readonly static ILog log = LogManager.GetLogger(typeof(ParseDbx));
         private static readonly Regex start = new Regex(@"^\s*DBX\s+13", RegexOptions.IgnoreCase);
         private static readonly Regex end = new Regex(@"^\s*EDBX", RegexOptions.IgnoreCase);
-        private static readonly Regex element = new Regex(@"@(\d+):\s+([^;\s]+)", RegexOptions.IgnoreCase);
+        private static readonly Regex element = new Regex(@"@(\d+):\s+(""[^""]*""|[^;\s]+)", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Parse the file into a set of VarSizeBlocks

@@ -196,7 +196,13 @@ namespace ZALRIVO.WiringCheck.PcdFile.PcdBuild
         /// <param name="pcdFilename"></param>
         public static Dictionary<string, Tuple<string, uint>> GetAllFlagsAndRegisters(string pcdFilename)
         {
-            var symbolDict = GetSymbols(pcdFilename)
+            var symbols = GetSymbols(pcdFilename);
+            if (symbols == null)
+            {
+                throw new SymbolsError(string.Format("Cannot read the symbols of {0}", pcdFilename));
+            }
+
+            var symbolDict = symbols
                 .Where(x => (x.Sym.Type == 3) | (x.Sym.Type == 5))
                 .ToDictionary(k => k.Name, v => new Tuple<string, uint>(v.MediaType, v.MediaValue));
             log.DebugFormat("Process(filter) {0} symbols from {1}", symbolDict.Count, pcdFilename); 

@@ -136,6 +136,8 @@ namespace ZALRIVO.WiringCheck.Online
         public void StopPolling()
         {
             log.Info("Stop polling");
+            if (cyclicManager == null) { InitCycling(); }
+
             cyclicManager.StopInforming();
         }
 
@@ -181,7 +183,7 @@ namespace ZALRIVO.WiringCheck.Online
             {
                 foreach (PcdSymbol symbol in symbolAccessEventArgs.Symbols)
                 {
-                    InputOutput affectedIo = subscribedModule.Ios.FirstOrDefault(io =>
+                    InputOutput affectedIo = subscribedModule?.Ios.FirstOrDefault(io =>
                         io.Address == symbol.Address
                         && IsSameType(io, symbol.SymType));
 

@@ -36,7 +36,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
             COMPLETED = 5,
         }
 
-        private static readonly ILog Log = LogManager.GetLogger(typeof(DownloadViewModel));
+        private static readonly ILog Log = LogManager.GetLogger(typeof(UploadViewModel));
         private readonly IEventAggregator eventAggregator;
         private readonly IOnline online;
         private readonly IPcdFileService pcdFileService;

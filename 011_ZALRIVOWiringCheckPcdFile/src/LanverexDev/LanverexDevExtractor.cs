@@ -152,6 +152,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.LanverexDev
 
                 infoService.UpdateDefaultSymbolNames(extension);
 
+                var container = currentContainer;
                 currentContainer = extension;     // important! otherwise modules are inserted in the controller
 
                 // restart handling - getting extension slots
@@ -162,6 +163,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.LanverexDev
                     isOnboardIoSlot = false; // irrelevant
                     HandleSlot();
                 }
+                currentContainer = container;     // later slots of the list belong to the container again
             }
         }
 

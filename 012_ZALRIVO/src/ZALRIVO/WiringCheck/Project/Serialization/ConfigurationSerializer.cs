@@ -29,7 +29,7 @@ namespace ZALRIVO.WiringCheck.Project.Serialization
             {
                 // A plain .xml file is loaded as an import. Clearing FileName afterwards makes the
                 // next Save ask for a new name instead of overwriting the XML with zip content.
-                if (Path.GetExtension(fileName) == ".xml")
+                if (string.Equals(Path.GetExtension(fileName), ".xml", StringComparison.OrdinalIgnoreCase))
                 {
                     ReadXml(configuration);
                     configuration.FileName = null;

@@ -53,10 +53,16 @@ namespace ZALRIVO.WiringCheck.Reporting
             StreamWriter sw = new StreamWriter(name, false, Encoding.UTF8);
             this.csvWriter = new ElveRo.PG5.CSV.CSVWriter(sw, ';', '"');
 
-            this.Header();
-            this.configuration.FunctionalUnit.EnumerateSlotContainers().ToList().ForEach(
-                this.WriteSlotContainer);
-            this.csvWriter.Dispose();
+            try
+            {
+                this.Header();
+                this.configuration.FunctionalUnit.EnumerateSlotContainers().ToList().ForEach(
+                    this.WriteSlotContainer);
+            }
+            finally
+            {
+                this.csvWriter.Dispose();
+            }
 
             return name;
         }

@@ -71,6 +71,9 @@ namespace ZALRIVO.WiringCheck.Reporting
             filename = this.GetFileName(filename);
 
             pdfRenderer.PdfDocument.Save(filename);
+            File.Delete(this.notVerifiedPrintIconImage);
+            File.Delete(this.notCheckedPrintIconImage);
+            File.Delete(this.checkedPrintIconImage);
 
             return filename;
         }
@@ -86,13 +89,22 @@ namespace ZALRIVO.WiringCheck.Reporting
             checkedPrintIconImage = Path.GetTempFileName();
 
             BitmapImage notVerifiedNew = System.Windows.Application.Current.FindResource("NotVerifiedPrintIconImage") as BitmapImage;
-            this.BitmapImage2Bitmap(notVerifiedNew).Save(notVerifiedPrintIconImage, ImageFormat.Jpeg);
+            using (System.Drawing.Bitmap bitmap = this.BitmapImage2Bitmap(notVerifiedNew))
+            {
+                bitmap.Save(notVerifiedPrintIconImage, ImageFormat.Jpeg);
+            }
 
             BitmapImage notCheckedNew = System.Windows.Application.Current.FindResource("NotCheckedPrintIconImage") as BitmapImage;
-            this.BitmapImage2Bitmap(notCheckedNew).Save(notCheckedPrintIconImage, ImageFormat.Jpeg);
+            using (System.Drawing.Bitmap bitmap = this.BitmapImage2Bitmap(notCheckedNew))
+            {
+                bitmap.Save(notCheckedPrintIconImage, ImageFormat.Jpeg);
+            }
 
             BitmapImage checkedNew = System.Windows.Application.Current.FindResource("CheckedPrintIconImage") as BitmapImage;
-            this.BitmapImage2Bitmap(checkedNew).Save(checkedPrintIconImage, ImageFormat.Jpeg);
+            using (System.Drawing.Bitmap bitmap = this.BitmapImage2Bitmap(checkedNew))
+            {
+                bitmap.Save(checkedPrintIconImage, ImageFormat.Jpeg);
+            }
         }
 
         private Document CreateDocument()
@@ -463,7 +475,10 @@ namespace ZALRIVO.WiringCheck.Reporting
                 encoder.Frames.Add(BitmapFrame.Create(bitmapImage));
                 encoder.Save(ms);
 
-                return new System.Drawing.Bitmap(new System.Drawing.Bitmap(ms));
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms))
+                {
+                    return new System.Drawing.Bitmap(bitmap);
+                }
             }
         }
 

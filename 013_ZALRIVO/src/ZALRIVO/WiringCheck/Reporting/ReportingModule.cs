@@ -16,6 +16,7 @@ using MigraDoc.DocumentObjectModel.Tables;
 using MigraDoc.Rendering;
 
 using ZALRIVO.App.Infrastructure.Interfaces;
+using ZALRIVO.App.Infrastructure.Services;
 using ZALRIVO.App.Infrastructure.ViewModels;
 using ZALRIVO.WiringCheck.DeviceModel;
 using ZALRIVO.WiringCheck.DeviceModel.Element;
@@ -109,7 +110,8 @@ namespace ZALRIVO.WiringCheck.Reporting
             }
             catch (Exception ex)
             {
-                ReportingModule.log.ErrorFormat("Error creating pdf: {0}", ex.StackTrace);
+                ReportingModule.log.Error("Error creating pdf", ex);
+                DataLogger.GetInstance().AddFormat("Error creating pdf: {0}", ex.Message);
             }
         }
 
@@ -137,7 +139,8 @@ namespace ZALRIVO.WiringCheck.Reporting
             }
             catch (Exception ex)
             {
-                ReportingModule.log.ErrorFormat("Error creating csv: {0}", ex.StackTrace);
+                ReportingModule.log.Error("Error creating csv", ex);
+                DataLogger.GetInstance().AddFormat("Error creating csv: {0}", ex.Message);
             }
         }
 

@@ -71,6 +71,7 @@ namespace DeviceModel.Tests
             analog.PropertyChanged += (s, e) => units.Add(e.PropertyName);
             ranges.Select("0..4095");
             Assert.Contains("Unit", units);
+            Assert.Contains("ConvertedValue", units);
             Assert.Equal(7250, analog.ConvertedValue);
             Assert.Equal(1, DecimalConverter.None.CovertBackTo(1.4));
 

@@ -64,6 +64,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.InputOutput
                             if (args.PropertyName == "SelectedItem")
                             {
                                 OnPropertyChanged("Unit");
+                                OnPropertyChanged("ConvertedValue");
                             }
                         };
                 }

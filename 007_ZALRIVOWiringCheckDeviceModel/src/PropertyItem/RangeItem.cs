@@ -208,6 +208,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
             }
             else
             {
+                validationErrors[propertyName].Clear();
                 validationErrors[propertyName].Add(error);
             }
             OnErrorsChanged(propertyName);

@@ -246,6 +246,8 @@ namespace Configurator.Tests
             Thread.Sleep(1500);
             Assert.Equal(0, Register(analog));
             Assert.Equal(0, analog.Value);
+            view.Slot = null;
+            Assert.Null(view.Slot);
 
             online.StopPolling();
             Assert.True(Eventually(() => !online.IsOnline));

@@ -70,7 +70,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                     // Also, reselect the IOS of the newly selected SLOT
                     if (args.PropertyName == "Slot")
                     {
-                        if (Online.IsOnline)
+                        if (Online.IsOnline && slot != null)
                         {
                             Online.SubscribeIos(slot.Module);
                         }

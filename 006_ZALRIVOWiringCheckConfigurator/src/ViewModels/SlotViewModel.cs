@@ -27,6 +27,9 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         private int? valueToSetTo;
         private string stringToSetTo;
         private readonly IWiringCheckContext wiringCheckContext;
+        private PropertyChangedEventHandler slotChangedHandler;
+        private EventHandler<EventArgs> ioOptionChangedHandler;
+        private PropertyChangedEventHandler ioChangedHandler;
 
         [ImportingConstructor]
         public SlotViewModel(IOnline online, IWiringCheckContext wiringCheckContext)
@@ -86,7 +89,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                     if (args.PropertyName == "Slot" && Slot != null)
                     {
                         // when the IO has been replaced set the new IO
-                        Slot.PropertyChanged += (o, eventArgs) =>
+                        slotChangedHandler = (o, eventArgs) =>
                             {
                                 if (eventArgs.PropertyName == "Module" && Slot.Module != null)
                                 {
@@ -95,6 +98,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
 
                                 OnPropertyChanged("SlotVisibility");
                             };
+                        Slot.PropertyChanged += slotChangedHandler;
                     }
 
                     if (args.PropertyName == "Slot" && Slot != null && Slot.Module != null)
@@ -155,7 +159,14 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         public Slot Slot
         {
             get { return slot; }
-            set { SetProperty(ref slot, value); }
+            set
+            {
+                if (slot != null && slot != value)
+                {
+                    slot.PropertyChanged -= slotChangedHandler;
+                }
+                SetProperty(ref slot, value);
+            }
         }
 
         public DelegateCommand<Digital> ToggleOutputCmd { get; private set; }
@@ -165,20 +176,27 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
             get { return selectedItem; }
             set
             {
+                if (selectedItem != null)
+                {
+                    selectedItem.IoOptionChanged -= ioOptionChangedHandler;
+                    selectedItem.PropertyChanged -= ioChangedHandler;
+                }
                 SetProperty(ref selectedItem, value);
                 if (selectedItem != null)
                 {
-                    selectedItem.IoOptionChanged +=
+                    ioOptionChangedHandler =
                         (sender, args) =>
                         {
                             wiringCheckContext.HasConfigurationChangedSinceLastSave = true;
                         };
-                    selectedItem.PropertyChanged +=
+                    ioChangedHandler =
                         (sender, args) =>
                         {
                             if (args.PropertyName == "SymbolName" || args.PropertyName == "Comment")
                                 wiringCheckContext.HasConfigurationChangedSinceLastSave = true;
                         };
+                    selectedItem.IoOptionChanged += ioOptionChangedHandler;
+                    selectedItem.PropertyChanged += ioChangedHandler;
                 }
             }
         }

@@ -14,6 +14,8 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 			foreach (var analog in module.Ios.OfType<Analog>()) {
 				string categoryName = string.Format("channel{0}", analog.Index);
 				currentNode = propertyListNode.SelectSingleNode(string.Format("Category[@name='{0}']", categoryName));
+				if (currentNode == null)
+					continue;
 				ExtractChannelProperty(analog);
 			}
 		}

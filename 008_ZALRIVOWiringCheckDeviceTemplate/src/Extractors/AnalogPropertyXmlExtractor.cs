@@ -27,14 +27,13 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 
 				var rangeItem = ExtractRangeItem();
 				var resetItem = ExtractResetItem();
-				if (resetItem is ResetOption)
+				if (resetItem is ResetOption && rangeItem != null)
 					analogIo.IoOptions.Add(new AnalogOutputResetOption(rangeItem, resetItem as ResetOption));
 				else {
-					if (resetItem is ValueOption) {
+					if (rangeItem != null)
 						analogIo.IoOptions.Add(rangeItem);
+					if (resetItem != null)
 						analogIo.IoOptions.Add(resetItem);
-					}
-					else analogIo.IoOptions.Add(rangeItem);
 				}
 
 				var filterItem = ExtractFilterItem();

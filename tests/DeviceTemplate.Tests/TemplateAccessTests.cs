@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 using Xunit;
 using ZALRIVO.WiringCheck.DeviceModel;
 using ZALRIVO.WiringCheck.DeviceModel.Element;
 using ZALRIVO.WiringCheck.DeviceModel.InputOutput;
 using ZALRIVO.WiringCheck.DeviceModel.PropertyItem;
 using ZALRIVO.WiringCheck.DeviceTemplate;
+using ZALRIVO.WiringCheck.DeviceTemplate.Extractors;
 
 namespace DeviceTemplate.Tests
 {
@@ -79,6 +81,35 @@ namespace DeviceTemplate.Tests
             var reset = option.GetChildOptions().OfType<ResetOption>().Single();
             Assert.Equal("minvalue", reset.ModeSelection.SelectedItem.Name);
             Assert.Equal("resetoutput0", reset.ResetValueOption.Name);
+        }
+
+        // a category or item missing from a module's property list leaves only that option out
+        [Fact]
+        public void Extractors_MissingCategoryOrItem_LeaveThatOptionOut()
+        {
+            var list = new XmlDocument();
+            list.LoadXml("<PropertyList><Category name='channel0'/><Category name='analogueoutput0'>"
+                         + "<Item name='resetoutput0'><Default>0</Default><Range min='0' max='9'/></Item>"
+                         + "<Item name='resetmodeoutput0'><Default>userdef</Default>"
+                         + "<StringList lang='en'><StringItem value='userdef'>User</StringItem></StringList></Item></Category></PropertyList>");
+            var module = new Module();
+            var output = new Analog { Index = 0 };
+            var input = new Analog { Index = 1, IsInput = true };
+            var basic = new Digital { Index = 0, IsInput = true, Usage = IoUsage.BasicInterruptInput };
+            var modifiable = new Digital { Index = 1, IsInput = true, Usage = IoUsage.ModifiableInterruptInput };
+            foreach (InputOutput io in new InputOutput[] { output, input, basic, modifiable })
+            {
+                module.Ios.Add(io);
+            }
+
+            foreach (IXmlExtractor<Module> extractor in new IXmlExtractor<Module>[]
+                { new ChannelPropertyXmlExtractor(), new TriacOutputExtractor(), new AnalogPropertyXmlExtractor(), new InterruptPropertyXmlExtractor() })
+            {
+                extractor.Extract(list.DocumentElement, module);
+            }
+
+            Assert.IsType<ResetOption>(Assert.Single(output.IoOptions));
+            Assert.Empty(input.IoOptions.Concat(basic.IoOptions).Concat(modifiable.IoOptions));
         }
 
         [Fact]

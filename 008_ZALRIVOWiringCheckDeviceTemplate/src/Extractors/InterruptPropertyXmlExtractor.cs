@@ -33,6 +33,11 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 			foreach (var interruptIo in this.module.Ios.Where(io => io.Usage == IoUsage.ModifiableInterruptInput).ToList())
 			{
 				this.interruptCategoryNode = this.propertyListNode.SelectSingleNode(string.Format("Category[@name='inputx{0}']", interruptIo.Index));
+				if (this.interruptCategoryNode == null)
+				{
+					continue;
+				}
+
 				this.currentInterruptIndex = interruptIo.Index;
 				this.currentIo = interruptIo;
 				var interruptModeOption = this.ExtractInterrupt();
@@ -46,6 +51,11 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 					{
 						counterOption = previousCounter.CounterSelection;
 					}
+				}
+
+				if (interruptModeOption == null || inputModeOption == null || counterOption == null)
+				{
+					continue;
 				}
 
 				var interruptOption = new ModifiableInterruptInputOption(inputModeOption, interruptModeOption, counterOption);
@@ -73,10 +83,18 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 			for (var i = 0; i < interruptIos.Count; i++)
 			{
 				this.interruptCategoryNode = this.propertyListNode.SelectSingleNode("Category[@name='interrupts']");
+				if (this.interruptCategoryNode == null)
+				{
+					continue;
+				}
+
 				this.currentInterruptIndex = i;
 				this.currentIo = interruptIos[i];
 				var interruptModeOption = this.ExtractInterrupt();
-				this.currentIo.IoOptions.Add(interruptModeOption);
+				if (interruptModeOption != null)
+				{
+					this.currentIo.IoOptions.Add(interruptModeOption);
+				}
 			}
 		}
 

@@ -55,6 +55,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
                     for (var j = dios.Count - 1; j >= 1; j--)
                     {
                         module.Ios.Remove(dios[j]);
+                        iosToLink.Remove(dios[j]);
                         dios.RemoveAt(j);
                     }
                 }

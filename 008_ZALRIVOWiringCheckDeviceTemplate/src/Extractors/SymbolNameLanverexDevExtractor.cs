@@ -37,7 +37,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 				DevTool.GetPropertyValueSymbolsFromSlot(slotNode, mediumSymbolPropName, out mediumSymbolNames, out mediumSymbolComments, out mediumSymbolDatatypes);
 				if (mediumSymbolNames == null || mediumSymbolNames.Length == 0) {
 					log.ErrorFormat("Could not extract the correct symbol names: {0}", mediumSymbolPropName);
-					return;
+					continue;
 				}
 
 				for (var ii = 0; ii < mediumSymbolNames.Length; ii++) {

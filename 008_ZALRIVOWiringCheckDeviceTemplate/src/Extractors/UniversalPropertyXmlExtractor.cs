@@ -33,7 +33,10 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 				}
 
 				var rangeSelectionOption = this.ExtractRangeItem();
-				this.currentUniversalAnalog.IoOptions.Add(rangeSelectionOption);
+				if (rangeSelectionOption != null)
+				{
+					this.currentUniversalAnalog.IoOptions.Add(rangeSelectionOption);
+				}
 			}
 		}
 

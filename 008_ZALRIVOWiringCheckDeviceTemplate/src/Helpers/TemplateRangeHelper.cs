@@ -114,8 +114,8 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Helpers
         private static readonly DefaultableDict<StringItemProp> minus20000_20000 = new DefaultableDict<StringItemProp>
         {
             { "default", new StringItemProp {Min=-20000, Max=20000, Unit="mA", Converter=new DecimalConverter(1000)} },
-            { "g3600analoginputs", new StringItemProp {Min=-20000, Max=20000, Unit="V", WriteEnabled=true, Converter=new DecimalConverter(1000)} },
-            { "w5300analoginputs", new StringItemProp {Min=-20000, Max=20000, Unit="V", WriteEnabled=true, Converter=new DecimalConverter(1000)} }
+            { "g3600analoginputs", new StringItemProp {Min=-20000, Max=20000, Unit="mA", WriteEnabled=true, Converter=new DecimalConverter(1000)} },
+            { "w5300analoginputs", new StringItemProp {Min=-20000, Max=20000, Unit="mA", WriteEnabled=true, Converter=new DecimalConverter(1000)} }
         };
 
         private static readonly DefaultableDict<StringItemProp> ptc10 = new DefaultableDict<StringItemProp>

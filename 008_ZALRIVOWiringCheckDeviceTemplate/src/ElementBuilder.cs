@@ -102,8 +102,10 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
                     currentModule.ExtractFrom(templateAccess.GetObjectInfo(moduleNameFromObjectNode));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.ErrorFormat("Could not build module {0}: {1}", module.FullModuleName, ex.Message);
+                DataLogger.GetInstance().AddFormat("Failed to build module {0}", module.FullModuleName);
                 return;
             }
 
@@ -125,8 +127,10 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
                 var moduleNameFromObjectNode = ObjectNode.Attributes["name"].Value;
                 container.ExtractFrom(templateAccess.GetObjectInfo(moduleNameFromObjectNode));
             }
-            catch (NullReferenceException)
+            catch (NullReferenceException ex)
             {
+                log.ErrorFormat("Could not read the controller or extension template: {0}", ex.StackTrace);
+                DataLogger.GetInstance().Add("Failed to read the controller or extension template");
             }
 
             log.InfoFormat("Building {0} {1}", container.Name, container.Description);

@@ -99,6 +99,13 @@ namespace PropertyEditors.Tests
         /// <summary>Text typed on the real keyboard into the focused control.</summary>
         public static Task Type(string text) => XdoTool("type", text);
 
+        /// <summary>Text put on the clipboard and pasted (ctrl+v) into the focused control.</summary>
+        public static Task Paste(string text)
+        {
+            Clipboard.SetText(text);
+            return Press("ctrl+v");
+        }
+
         /// <summary>Runs xdotool; the awaited delay lets the dialog's message loop (dialog keys included) handle the input.</summary>
         private static Task XdoTool(params string[] args)
         {

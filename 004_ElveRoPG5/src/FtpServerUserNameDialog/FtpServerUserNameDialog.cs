@@ -99,7 +99,7 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
                 {
                     _iGroupeId = 16;
 
-                    _iRightAccess &= 0xEF;
+                    _iRightAccess |= 0x10;
                 }
                 _iRightAccess &= 0xF8;
 
@@ -213,14 +213,20 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
         private void OnUserNameChanged(object sender, EventArgs e)
         {
             int index = textBoxUserName.SelectionStart;
-            if (index > 0 )
+            string text = textBoxUserName.Text;
+            for (int i = text.Length - 1; i >= 0; i--)
             {
-                char c = textBoxUserName.Text[index - 1];
+                char c = text[i];
                 if ( c < '!' || c > '~' || c == ',' || c == '#')
                 {
-                    textBoxUserName.Text = textBoxUserName.Text.Substring(0, index - 1) + textBoxUserName.Text.Substring(index);
-                    textBoxUserName.SelectionStart = index - 1;
+                    text = text.Remove(i, 1);
+                    if (i < index) index--;
                 }
+            }
+            if (text != textBoxUserName.Text)
+            {
+                textBoxUserName.Text = text;
+                textBoxUserName.SelectionStart = index;
             }
 
             bool bValue = textBoxUserName.Text.Length != 0;
@@ -240,14 +246,20 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
         private void OnPasswordChanged(object sender, EventArgs e)
         {
             int index = textBoxPassword.SelectionStart;
-            if (index > 0)
+            string text = textBoxPassword.Text;
+            for (int i = text.Length - 1; i >= 0; i--)
             {
-                char c = textBoxPassword.Text[index - 1];
+                char c = text[i];
                 if (c < '!' || c > '~' || c == ',' || c == '#')
                 {
-                    textBoxPassword.Text = textBoxPassword.Text.Substring(0, index - 1) + textBoxPassword.Text.Substring(index);
-                    textBoxPassword.SelectionStart = index - 1;
+                    text = text.Remove(i, 1);
+                    if (i < index) index--;
                 }
+            }
+            if (text != textBoxPassword.Text)
+            {
+                textBoxPassword.Text = text;
+                textBoxPassword.SelectionStart = index;
             }
             SetLabelPasswordEval();
         }

@@ -230,7 +230,7 @@ namespace ElveRo.PG5.FtpServerUserNameFullDialog
 				if (_iGroupeId == 1 || _iGroupeId == 2 || _iGroupeId == 4)
 				{
 					_iGroupeId = 16;
-					_iRightAccess = _iRightAccess & 0xEF;	// Reset bit 4
+					_iRightAccess = _iRightAccess | 0x10;	// Set bit 4, the own group
 				}
 				_iRightAccess = _iRightAccess & 0xF8;                // Reset bits 0, 1, 2
 
@@ -362,15 +362,21 @@ namespace ElveRo.PG5.FtpServerUserNameFullDialog
 			// because some char are not available for User Name
 			// like : #, ,
 			var iSelectionStart = textBoxUserName.SelectionStart;
-			if (iSelectionStart > 0)
+			var sText = textBoxUserName.Text;
+			for (var i = sText.Length - 1; i >= 0; i--)
 			{
-				char c = textBoxUserName.Text[iSelectionStart - 1];
+				char c = sText[i];
 				if ((c < '!') || (c > '~') || (c == ',') || (c == '#'))
 				{
-					textBoxUserName.Text = textBoxUserName.Text.Substring(0, iSelectionStart - 1)
-															+ textBoxUserName.Text.Substring(iSelectionStart);
-					textBoxUserName.SelectionStart = iSelectionStart - 1;
+					sText = sText.Remove(i, 1);
+					if (i < iSelectionStart)
+						iSelectionStart--;
 				}
+			}
+			if (sText != textBoxUserName.Text)
+			{
+				textBoxUserName.Text = sText;
+				textBoxUserName.SelectionStart = iSelectionStart;
 			}
 
 
@@ -397,15 +403,21 @@ namespace ElveRo.PG5.FtpServerUserNameFullDialog
 		{
 			// Remove the char not available for the password
 			var iSelectionStart = textBoxPassword.SelectionStart;
-			if (iSelectionStart > 0)
+			var sText = textBoxPassword.Text;
+			for (var i = sText.Length - 1; i >= 0; i--)
 			{
-				char c = textBoxPassword.Text[iSelectionStart - 1];
+				char c = sText[i];
 				if ((c < '!') || (c > '~') || (c == ',') || (c == '#'))
 				{
-					textBoxPassword.Text = textBoxPassword.Text.Substring(0, iSelectionStart - 1)
-															 + textBoxPassword.Text.Substring(iSelectionStart);
-					textBoxPassword.SelectionStart = iSelectionStart - 1;
+					sText = sText.Remove(i, 1);
+					if (i < iSelectionStart)
+						iSelectionStart--;
 				}
+			}
+			if (sText != textBoxPassword.Text)
+			{
+				textBoxPassword.Text = sText;
+				textBoxPassword.SelectionStart = iSelectionStart;
 			}
 
 			SetLabelPasswordEval();

@@ -20,11 +20,12 @@ namespace PropertyEditors.Tests
 
         private static string Value(XmlNode node, string item) => node.SelectSingleNode("//Item[@name='" + item + "']/Value").InnerText;
 
-        // L4: the lists of the numbered ACL are edited; invalid entries keep the dialog open; OK writes the XML back.
+        // L4: the lists of the numbered ACL are edited (an empty value too); invalid entries keep the dialog open; OK writes the XML back.
         [Fact]
         public void EditsVerifiesAndWritesBackTheList()
         {
             XmlElement node = Acl("ACCEPT");
+            node.SelectSingleNode("//Item[@name='aclipdesc1_1']/Value").RemoveAll();
             var ind = new XmlPropertiesUpdateIndicator();
             string result = Ui.Run(PropertyEditor.NetIPCtrlListDialog, "", "aclipdialog", "Access list", node, "", false, ind, async f =>
             {
@@ -32,6 +33,7 @@ namespace PropertyEditors.Tests
                 Assert.Equal(2, nodes.Count);
                 Assert.Equal(new[] { "192.168.1.0", "255.255.255.0", "office" }, new[] { 2, 3, 4 }.Select(i => nodes[0].Cells[i].Text));
                 Assert.Equal("0.0.0.0", nodes[1].Cells[2].Text);
+                Assert.Equal("", nodes[1].Cells[4].Text);
                 var list = Ui.Find<TreeListView>(f);
                 var cell = list.Items[0].SubItems[1].Bounds; // cell 2, in place: the validator marks it and reports
                 Point middle = new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2);

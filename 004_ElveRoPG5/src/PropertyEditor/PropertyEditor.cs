@@ -645,7 +645,7 @@ namespace ElveRo.PG5.PropertyEditor
 
 					// determine if it is a whitelist setup
                     XmlNode policyNode = nodeAclProps.SelectSingleNode(string.Format("Item[starts-with(@name,'{0}')]/Value", policyName));
-                    dlg.isWhiteList = policyNode != null && policyNode.FirstChild.Value == "DROP";
+                    dlg.isWhiteList = policyNode != null && policyNode.InnerText == "DROP";
 				}
 			}
 			catch (System.Xml.XPath.XPathException)
@@ -674,36 +674,36 @@ namespace ElveRo.PG5.PropertyEditor
 
 			for (int j = 0; j < ctrlIPNodes.Count ; j++)
 			{
-				dlg.ipList[j] =  ctrlIPNodes.Item(j).FirstChild.Value;
+				dlg.ipList[j] =  ctrlIPNodes.Item(j).InnerText;
 			}
 
 			dlg.maskList = new string[ctrlMaskNodes.Count];
 
 			for (int j = 0; j < ctrlMaskNodes.Count ; j++)
 			{
-				dlg.maskList[j] =  ctrlMaskNodes.Item(j).FirstChild.Value;
+				dlg.maskList[j] =  ctrlMaskNodes.Item(j).InnerText;
 			}
 
 			dlg.descList = new string[ctrlDescNodes.Count];
 
 			for (int j = 0; j < ctrlDescNodes.Count ; j++)
 			{
-				dlg.descList[j] =  ctrlDescNodes.Item(j).FirstChild.Value;
+				dlg.descList[j] =  ctrlDescNodes.Item(j).InnerText;
 			}
 
 			if (dlg.ShowDialog(parentForm) == DialogResult.OK)
 			{
 				for (int j = 0; j < Math.Min(ctrlIPNodes.Count, dlg.ipList.Length); j++)
 				{
-					ctrlIPNodes.Item(j).FirstChild.Value = dlg.ipList[j];
+					ctrlIPNodes.Item(j).InnerText = dlg.ipList[j];
 				}
 				for (int j = 0; j < Math.Min(ctrlMaskNodes.Count, dlg.maskList.Length); j++)
 				{
-					ctrlMaskNodes.Item(j).FirstChild.Value = dlg.maskList[j];
+					ctrlMaskNodes.Item(j).InnerText = dlg.maskList[j];
 				}
 				for (int j = 0; j < Math.Min(ctrlDescNodes.Count, dlg.descList.Length); j++)
 				{
-					ctrlDescNodes.Item(j).FirstChild.Value = dlg.descList[j];
+					ctrlDescNodes.Item(j).InnerText = dlg.descList[j];
 				}
 
 				xmlUpdateIndicator.PropertyUpdated = true;

@@ -460,9 +460,10 @@ namespace ElveRo.PG5.PropertyEditor
         {
             TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog dlg = new TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog();
 
-            XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.=\'{0}\']/Value", @sDisplayedPropertyName));
-            XmlNode nodeTZDCCountry = nodeTZDCCombo.SelectSingleNode("../../Item[@name='rtccountryzone']/Value");
-            XmlNode nodeTZDCCode = nodeTZDCCombo.SelectSingleNode("../../Item[@name='rtctimezone']/Value");
+            string sDescQuote = sDisplayedPropertyName.Contains("'") ? "\"" : "'";
+            XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.={1}{0}{1}]/Value", @sDisplayedPropertyName, sDescQuote));
+            XmlNode nodeTZDCCountry = nodeTZDCCombo?.SelectSingleNode("../../Item[@name='rtccountryzone']/Value");
+            XmlNode nodeTZDCCode = nodeTZDCCombo?.SelectSingleNode("../../Item[@name='rtctimezone']/Value");
 
             if (nodeTZDCCode == null)
             {
@@ -543,9 +544,10 @@ namespace ElveRo.PG5.PropertyEditor
         {
             TimeZoneDaylightSavingTimeExDialog dlg = new TimeZoneDaylightSavingTimeExDialog();
 
-            XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.=\'{0}\']/Value", @sDisplayedPropertyName));
-            XmlNode nodeTZDCName = nodeTZDCCombo.SelectSingleNode("../../Item[@name='timezonename']/Value");
-            XmlNode nodeTZDCId = nodeTZDCCombo.SelectSingleNode("../../Item[@name='timezoneid']/Value");
+            string sDescQuote = sDisplayedPropertyName.Contains("'") ? "\"" : "'";
+            XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.={1}{0}{1}]/Value", @sDisplayedPropertyName, sDescQuote));
+            XmlNode nodeTZDCName = nodeTZDCCombo?.SelectSingleNode("../../Item[@name='timezonename']/Value");
+            XmlNode nodeTZDCId = nodeTZDCCombo?.SelectSingleNode("../../Item[@name='timezoneid']/Value");
 
             if (nodeTZDCId == null || nodeTZDCName == null)
             {

@@ -43,7 +43,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            ChooseModemDialog dlg = new ChooseModemDialog();
+            using ChooseModemDialog dlg = new ChooseModemDialog();
             dlg.HelpManager = helpManager;
             dlg.ModemName = sModemName;
             dlg.ReadOnly = bReadOnly;
@@ -107,7 +107,7 @@ namespace ElveRo.PG5.PropertyEditor
                 }
             }
 
-            NetworkGroupsDialog.NetworkGroupsDialog dlg = new NetworkGroupsDialog.NetworkGroupsDialog();
+            using NetworkGroupsDialog.NetworkGroupsDialog dlg = new NetworkGroupsDialog.NetworkGroupsDialog();
             dlg.ClientFlags = iClientGroups;
             dlg.ServerFlags = iServerGroups;
             dlg.ReadOnly = bReadOnly;
@@ -155,7 +155,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            FtpServerUserNameFullDialog.FtpServerUserNameFullDialog dlg = new FtpServerUserNameFullDialog.FtpServerUserNameFullDialog();
+            using FtpServerUserNameFullDialog.FtpServerUserNameFullDialog dlg = new FtpServerUserNameFullDialog.FtpServerUserNameFullDialog();
             dlg.HelpManager = helpManager;
 
             string value = sFtpServerUserName;
@@ -268,7 +268,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            FtpServerUserNameDialog.FtpServerUserNameDialog dlg = new FtpServerUserNameDialog.FtpServerUserNameDialog();
+            using FtpServerUserNameDialog.FtpServerUserNameDialog dlg = new FtpServerUserNameDialog.FtpServerUserNameDialog();
             dlg.HelpManager = helpManager;
 
             string value = sFtpServerUserName;
@@ -421,7 +421,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            MotionProfilesDialog dlg = new MotionProfilesDialog();
+            using MotionProfilesDialog dlg = new MotionProfilesDialog();
             dlg.MotionProfiles = sMotionProfiles;
             dlg.DefaultMotionProfiles = (string) DefaultMotionProfiles;
             dlg.HelpManager = helpManager;
@@ -458,7 +458,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog dlg = new TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog();
+            using TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog dlg = new TimeZoneDaylightSavingTimeDialog.TimeZoneDaylightSavingTimeDialog();
 
             string sDescQuote = sDisplayedPropertyName.Contains("'") ? "\"" : "'";
             XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.={1}{0}{1}]/Value", @sDisplayedPropertyName, sDescQuote));
@@ -542,7 +542,7 @@ namespace ElveRo.PG5.PropertyEditor
                                 bool bReadOnly,
                                 XmlPropertiesUpdateIndicator xmlUpdateIndicator)
         {
-            TimeZoneDaylightSavingTimeExDialog dlg = new TimeZoneDaylightSavingTimeExDialog();
+            using TimeZoneDaylightSavingTimeExDialog dlg = new TimeZoneDaylightSavingTimeExDialog();
 
             string sDescQuote = sDisplayedPropertyName.Contains("'") ? "\"" : "'";
             XmlNode nodeTZDCCombo = xPropertyNode.SelectSingleNode(string.Format("./Category/Item[Desc/.={1}{0}{1}]/Value", @sDisplayedPropertyName, sDescQuote));
@@ -603,7 +603,7 @@ namespace ElveRo.PG5.PropertyEditor
 							bool                     bReadOnly,
 							XmlPropertiesUpdateIndicator  xmlUpdateIndicator)
 		{
-			NetIPCtrlListDialog.NetIPCtrlListDialog dlg = new NetIPCtrlListDialog.NetIPCtrlListDialog()
+			using NetIPCtrlListDialog.NetIPCtrlListDialog dlg = new NetIPCtrlListDialog.NetIPCtrlListDialog()
 			{
 				HelpManager    = helpManager,
 				DeviceFilePath = sDeviceFilePath
@@ -737,7 +737,7 @@ namespace ElveRo.PG5.PropertyEditor
 							bool                     bReadOnly,
                             XmlPropertiesUpdateIndicator  xmlUpdateIndicator)
         {
-            BACnetAutoConnectDialog.BACnetAutoConnectDialog dlg = new BACnetAutoConnectDialog.BACnetAutoConnectDialog();
+            using BACnetAutoConnectDialog.BACnetAutoConnectDialog dlg = new BACnetAutoConnectDialog.BACnetAutoConnectDialog();
             dlg.HelpManager = helpManager;
             dlg.AutoConnect = PropName;
 

@@ -32,7 +32,7 @@ namespace ElveRo.PG5.SNetConfigFileDlg
 		}
 		public void ShowDialog(IWin32Window parentForm)
 		{
-			OpenFileDialog selecteSNetConfigFileDlg = new OpenFileDialog();
+			using OpenFileDialog selecteSNetConfigFileDlg = new OpenFileDialog();
 
 			string sProjectDirectoryPath = GetProjectDirectoryPathFromDeviceFilePath(sDeviceFilePath);
 			if (!string.IsNullOrEmpty(sProjectDirectoryPath))

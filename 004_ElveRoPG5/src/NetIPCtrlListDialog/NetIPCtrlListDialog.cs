@@ -280,27 +280,16 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
             // or description.
             bool isEmptyWhiteList = true;   // inspect if the whitelist is empty
 
-            //
-            // Now copy data to output strings
-            //
             TreeListView.NodeCollection nodes = m_listView.Nodes;
-            // Rows map one-to-one onto array indices, because Load built exactly one row per
-            // element of ipList.
             for (int i = 0; i < nodes.Count; i++)
             {
                 TreeListView.Node.Cell cellNr   = nodes[i].Cells[(int)Column.Number];
                 TreeListView.Node.Cell cellIP   = nodes[i].Cells[(int)Column.Ip];
                 TreeListView.Node.Cell cellMask = nodes[i].Cells[(int)Column.Mask];
                 TreeListView.Node.Cell cellDesc = nodes[i].Cells[(int)Column.Description];
-                // The arrays are overwritten here, before the empty-list warning below, so they
-                // already hold the new values even if that warning keeps the dialog open.
-                ipList[i] = cellIP.Text;
-                maskList[i] = cellMask.Text;
-                descList[i] = cellDesc.Text;
                 // Convert empty ip to the shorthand 0.0.0.0
-                if (EmptyIpRe.IsMatch(ipList[i]))
+                if (EmptyIpRe.IsMatch(cellIP.Text))
                 {
-                    ipList[i] = "0.0.0.0";
                     cellIP.Text = "0.0.0.0";
                 }
                 else 
@@ -317,6 +306,17 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
                 // open; only an explicit OK lets the empty allow-list through.
                 if (MessageBox.Show(LanguageManager.GetMessage("@NetIPCtrlListDialog_WhiteList_Empty"), title, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.OK)
                     return;
+            }
+            //
+            // Now copy data to output strings, only once the list is accepted
+            //
+            // Rows map one-to-one onto array indices, because Load built exactly one row per
+            // element of ipList.
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                ipList[i] = nodes[i].Cells[(int)Column.Ip].Text;
+                maskList[i] = nodes[i].Cells[(int)Column.Mask].Text;
+                descList[i] = nodes[i].Cells[(int)Column.Description].Text;
             }
             // Set only once accepted: under Mono a result once set closes the form, even when reset to None.
             this.DialogResult = DialogResult.OK;

@@ -481,7 +481,7 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
             //
             // bring up a dialog box for saving
             //
-            SaveFileDialog saveFileDialog = new SaveFileDialog()
+            using SaveFileDialog saveFileDialog = new SaveFileDialog()
             {
                 Filter = LanguageManager.GetMessage("@NetIPCtrlListDialog_FileFilter"),
                 FilterIndex = 0,
@@ -553,7 +553,7 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
             //
             // bring up a dialog box for opening
             //
-            OpenFileDialog openFileDialog = new OpenFileDialog()
+            using OpenFileDialog openFileDialog = new OpenFileDialog()
             {
                 Filter = LanguageManager.GetMessage("@NetIPCtrlListDialog_FileFilter"),
                 FilterIndex = 0,

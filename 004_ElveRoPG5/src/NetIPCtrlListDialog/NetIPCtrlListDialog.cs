@@ -285,8 +285,6 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
             {
                 TreeListView.Node.Cell cellNr   = nodes[i].Cells[(int)Column.Number];
                 TreeListView.Node.Cell cellIP   = nodes[i].Cells[(int)Column.Ip];
-                TreeListView.Node.Cell cellMask = nodes[i].Cells[(int)Column.Mask];
-                TreeListView.Node.Cell cellDesc = nodes[i].Cells[(int)Column.Description];
                 // Convert empty ip to the shorthand 0.0.0.0
                 if (EmptyIpRe.IsMatch(cellIP.Text))
                 {

@@ -1,4 +1,4 @@
-// Example of 003's RemoteCommServer: a second start of a program forwards its command line to the
+// Example of ElveRo.PG5.RemoteCommunication's RemoteCommServer: a second start of a program forwards its command line to the
 // running one, and asks it whether a device file is open there.
 using System;
 using ElveRo.PG5.RemoteCommunication;

@@ -1,5 +1,5 @@
 /*
- * Example: the media-allocation input controls of 004 on a form, as a dialog of another program hosts them.
+ * Example: the media-allocation input controls of SPropEditors52 on a form, as a dialog of another program hosts them.
  *   MediaControls.exe [bool value] [int value]
  * Shows a check box control (default false) and an integer control (range 0..255, default 1); OK takes
  * both values (an integer out of range shows the control's message and keeps the form open), Default

@@ -1,5 +1,5 @@
 /*
- * Example: the property grid's part in calling a property editor of 004.
+ * Example: the property grid's part in calling a property editor of SPropEditors52.
  *   PropertyEditorHost.exe <editor> <value> <properties.xml> [device file]
  * <editor> is the method name of the property (Settings/@method, e.g. NetworkGroups). The grid finds
  * the property's Item in the XML file (@type='callback' with that method) for its displayed name (Desc),

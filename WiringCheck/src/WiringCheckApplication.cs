@@ -12,6 +12,7 @@ using ElveRo.PG5;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
+using ZALRIVO.App.Infrastructure;
 using ZALRIVO.App.Infrastructure.Interfaces;
 using ZALRIVO.App.Infrastructure.ViewModels;
 using ZALRIVO.WiringCheck.Infrastructure.Interfaces;
@@ -54,12 +55,12 @@ namespace WiringCheck
         {
             // AppView hosts the MainRegion content control, so it is placed into AppRegion before
             // anything is sent to MainRegion.
-            regionManager.RequestNavigate("AppRegion", "/AppView");
+            regionManager.RequestNavigate(RegionNames.AppRegion, "/AppView");
             // The first argument is the program path, so a length of 1 means no extra arguments. A
             // run with one file argument gives 2 and skips the start page.
             if (Environment.GetCommandLineArgs().Length <= 1)
             {
-                regionManager.RequestNavigate("MainRegion", "/QuickStartView");
+                regionManager.RequestNavigate(RegionNames.MainRegion, "/QuickStartView");
             }
 
             InitMenus(menuService);

@@ -10,6 +10,7 @@ namespace ZALRIVO.WiringCheck.Configurator.Controllers
     using ZALRIVO.WiringCheck.Configurator.ViewModels;
     using ZALRIVO.WiringCheck.Configurator.Views;
     using ZALRIVO.WiringCheck.DeviceModel.Element;
+    using ZALRIVO.WiringCheck.Infrastructure;
     using ZALRIVO.WiringCheck.Infrastructure.Events;
     using ZALRIVO.WiringCheck.Infrastructure.Interfaces;
 
@@ -41,7 +42,7 @@ namespace ZALRIVO.WiringCheck.Configurator.Controllers
         #region EVENT_HANDLERS
         private void OnSlotSelected(Slot slot)
         {
-            var slotView = GetOrCreateView<SlotView>("DetailRegion", "SlotView");
+            var slotView = GetOrCreateView<SlotView>(RegionNames.DetailRegion, "SlotView");
 
             var slotVm = slotView.DataContext as SlotViewModel;
             if (slotVm != null)
@@ -53,7 +54,7 @@ namespace ZALRIVO.WiringCheck.Configurator.Controllers
 
         private void OnContainerSelected(AbstractSlotContainer container)
         {
-            var slotContainerView = GetOrCreateView<SlotContainerView>("DetailRegion", "SlotContainerView");
+            var slotContainerView = GetOrCreateView<SlotContainerView>(RegionNames.DetailRegion, "SlotContainerView");
 
             var slotContainerVm = slotContainerView.DataContext as SlotContainerViewModel;
             if (slotContainerVm != null)
@@ -66,9 +67,9 @@ namespace ZALRIVO.WiringCheck.Configurator.Controllers
         private void OnConfigurationOpened(object obj)
         {
             wiringCheckContext.HasConfigurationChangedSinceLastSave = false;
-            regionManager.RequestNavigate("MainRegion", "/MainView");
+            regionManager.RequestNavigate(ZALRIVO.App.Infrastructure.RegionNames.MainRegion, "/MainView");
 
-            var view = GetOrCreateView<ProjectNavigationView>("NavigationRegion", "ProjectNavigationView");
+            var view = GetOrCreateView<ProjectNavigationView>(RegionNames.NavigationRegion, "ProjectNavigationView");
             var vm = view.DataContext as ProjectNavigationViewModel;
             if (vm != null)
             {

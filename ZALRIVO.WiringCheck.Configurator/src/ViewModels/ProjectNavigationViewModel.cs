@@ -383,7 +383,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                                 var nextExtensionIndex = prevExtensionIndex + 2;
                                 var nextExtension = SlotContainers.Count > nextExtensionIndex ? SlotContainers[nextExtensionIndex] : null;
                                 if (nextExtension != null
-                                    && templateAccess.GetAllAllowedExtensions(newExtension).All(extension1 => extension1.Name != nextExtension.Name) )
+                                    && templateAccess.GetAllAllowedExtensions(newExtension).All(allowedExtension => allowedExtension.Name != nextExtension.Name) )
                                 {
                                     for (int i = nextExtensionIndex; i < SlotContainers.Count; i++)
                                     {
@@ -420,7 +420,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                                 // trailing extensions to introduce the possibility to use a base extension
                                 var firstExtension = SlotContainers.Count > 1 ? SlotContainers[1] : null;
                                 if (firstExtension != null
-                                    && templateAccess.GetAllAllowedExtensions(newController).All(extension1 => extension1.Name != firstExtension.Name))
+                                    && templateAccess.GetAllAllowedExtensions(newController).All(allowedExtension => allowedExtension.Name != firstExtension.Name))
                                 {
                                     for (int i = 1; i < SlotContainers.Count; i++)
                                     {

@@ -480,8 +480,8 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         {
             if (SelectedItem is Slot)
             {
-                var container = (Slot)SelectedItem;
-                eventAggregator.GetEvent<SlotSelectedEvent>().Publish(container);
+                var slot = (Slot)SelectedItem;
+                eventAggregator.GetEvent<SlotSelectedEvent>().Publish(slot);
             }
             if (SelectedItem is AbstractSlotContainer)
             {

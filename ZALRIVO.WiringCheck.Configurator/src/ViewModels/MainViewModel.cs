@@ -39,7 +39,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         public bool IsWindowEnabled
         {
             get { return this.isWindowEnabled; }
-            set { SetProperty<bool>(ref this.isWindowEnabled, value, nameof(this.IsWindowEnabled)); }
+            set { SetProperty(ref this.isWindowEnabled, value, nameof(this.IsWindowEnabled)); }
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
         public string StatusInfo
         {
             get { return this.statusInfo; }
-            set { SetProperty<string>(ref this.statusInfo, value, nameof(this.StatusInfo)); }
+            set { SetProperty(ref this.statusInfo, value, nameof(this.StatusInfo)); }
         }
 
         /// <summary>

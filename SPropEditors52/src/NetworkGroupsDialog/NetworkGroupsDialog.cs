@@ -269,10 +269,10 @@ namespace ElveRo.PG5.NetworkGroupsDialog
                 //  Take all the data that's been filled in the myHittestinfo structure and 
                 //   get ready to return it to the calling code.
                 uint flags = myHittestinfo.flags;
-                bool flg1 = ((flags & 0x0E) != 0);
-                bool flg2 = ((flags & 0x01) != 0);
+                bool bOnItem = ((flags & 0x0E) != 0);
+                bool bNowhere = ((flags & 0x01) != 0);
 
-                if (flg1 && !flg2)
+                if (bOnItem && !bNowhere)
                 {
                     iRow = myHittestinfo.iItem;
                     iColumn = myHittestinfo.iSubItem;

@@ -439,7 +439,7 @@ namespace ElveRo.PG5.PropertyEditor
         /// Called by Lanverex PG5 Property grid to verify if the given value is valid.
         /// Every value is valid.
         /// </summary>
-        public static bool MotionProfilesCheck(string sFtpServerUserName)
+        public static bool MotionProfilesCheck(string sMotionProfiles)
         {
             return true;
         }

@@ -223,11 +223,11 @@ namespace ElveRo.PG5.NetIPCtrlListDialog
                 // Add a node for this row
                 TreeListView.Node curNode = m_listView.Nodes.Add(String.Format("{0,2}",n));
                 // Add first cell
-                TreeListView.Node.Cell curList = curNode.Cells.Add(ipList[n]);
+                TreeListView.Node.Cell curIp = curNode.Cells.Add(ipList[n]);
                 // All three cells share one validator, which tells them apart by the column index
                 // it receives.
-                curList.Editor = TreeListView.Editor.TextBox;
-                curList.ValidateMethod += new TreeListView.Node.Cell.ValidateDelegate(this.ValidateMethod);
+                curIp.Editor = TreeListView.Editor.TextBox;
+                curIp.ValidateMethod += new TreeListView.Node.Cell.ValidateDelegate(this.ValidateMethod);
                 // Add second cell
                 TreeListView.Node.Cell curMask = curNode.Cells.Add(maskList[n]);
                 curMask.Editor = TreeListView.Editor.TextBox;

@@ -131,37 +131,37 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
                 groupBoxGroup.Enabled = true;
                 groupBoxRightAccess.Enabled = true;
 
-                bool bValue = _iGroupeId == 1;
-                radioButtonPLCG.Checked = bValue;
-                checkBoxPLCG.Enabled = !bValue;
+                bool bIsGroup = _iGroupeId == 1;
+                radioButtonPLCG.Checked = bIsGroup;
+                checkBoxPLCG.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 2;
-                radioButtonConfig.Checked = bValue;
-                checkBoxConfig.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 2;
+                radioButtonConfig.Checked = bIsGroup;
+                checkBoxConfig.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 4;
-                radioButtonDownload.Checked = bValue;
-                checkBoxDownload.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 4;
+                radioButtonDownload.Checked = bIsGroup;
+                checkBoxDownload.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 8;
-                radioButtonWEB.Checked = bValue;
-                checkBoxWEB.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 8;
+                radioButtonWEB.Checked = bIsGroup;
+                checkBoxWEB.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 16;
-                radioButtonUserGroup1.Checked = bValue;
-                checkBoxUserGroup1.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 16;
+                radioButtonUserGroup1.Checked = bIsGroup;
+                checkBoxUserGroup1.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 32;
-                radioButtonUserGroup2.Checked = bValue;
-                checkBoxUserGroup2.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 32;
+                radioButtonUserGroup2.Checked = bIsGroup;
+                checkBoxUserGroup2.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 64;
-                radioButtonUserGroup3.Checked = bValue;
-                checkBoxUserGroup3.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 64;
+                radioButtonUserGroup3.Checked = bIsGroup;
+                checkBoxUserGroup3.Enabled = !bIsGroup;
 
-                bValue = _iGroupeId == 128;
-                radioButtonUserGroup4.Checked = bValue;
-                checkBoxUserGroup4.Enabled = !bValue;
+                bIsGroup = _iGroupeId == 128;
+                radioButtonUserGroup4.Checked = bIsGroup;
+                checkBoxUserGroup4.Enabled = !bIsGroup;
 
                 checkBoxPLCG.Checked = (_iRightAccess & 1) != 0;
                 checkBoxConfig.Checked = (_iRightAccess & 2) != 0;
@@ -229,12 +229,12 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
                 textBoxUserName.SelectionStart = index;
             }
 
-            bool bValue = textBoxUserName.Text.Length != 0;
-            if (bValue ^ textBoxPassword.Enabled)
+            bool bHasUserName = textBoxUserName.Text.Length != 0;
+            if (bHasUserName ^ textBoxPassword.Enabled)
             {
-                textBoxPassword.Enabled = bValue;
-                groupBoxGroup.Enabled = bValue;
-                groupBoxRightAccess.Enabled = bValue;
+                textBoxPassword.Enabled = bHasUserName;
+                groupBoxGroup.Enabled = bHasUserName;
+                groupBoxRightAccess.Enabled = bHasUserName;
             }
 
             labelPasswordEval.Visible = !string.IsNullOrEmpty(textBoxUserName.Text);
@@ -284,12 +284,12 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
 
         private void SetLabelPasswordEval()
         {
-            int nValue = PasswordEval.PasswordEval.Eval(textBoxPassword.Text.ToLowerInvariant());
+            int nPasswordEval = PasswordEval.PasswordEval.Eval(textBoxPassword.Text.ToLowerInvariant());
 
-            if (nValue < 40) _pwdEvalCat = 0;
-            else if (nValue < 60) _pwdEvalCat = 1;
-            else if (nValue < 80) _pwdEvalCat = 2;
-            else if (nValue < 100) _pwdEvalCat = 3;
+            if (nPasswordEval < 40) _pwdEvalCat = 0;
+            else if (nPasswordEval < 60) _pwdEvalCat = 1;
+            else if (nPasswordEval < 80) _pwdEvalCat = 2;
+            else if (nPasswordEval < 100) _pwdEvalCat = 3;
             else _pwdEvalCat = 4;
 
             labelPasswordEval.BackColor = _pwdBackColor[_pwdEvalCat];
@@ -300,18 +300,18 @@ namespace ElveRo.PG5.FtpServerUserNameDialog
 
         private void OnGroupBoxGroupRadioCheckedChanged(object sender, EventArgs e)
         {
-            bool bValue = (sender as RadioButton).Checked;
+            bool bIsChecked = (sender as RadioButton).Checked;
             _iGroupeId = (int)(sender as RadioButton).Tag;
             switch (_iGroupeId)
             {
-                case 1: checkBoxPLCG.Checked = bValue; checkBoxPLCG.Enabled = !bValue; break;
-                case 2: checkBoxConfig.Checked = bValue; checkBoxConfig.Enabled = !bValue; break;
-                case 4: checkBoxDownload.Checked = bValue; checkBoxDownload.Enabled = !bValue; break;
-                case 8: checkBoxWEB.Checked = bValue; checkBoxWEB.Enabled = !bValue; break;
-                case 16: checkBoxUserGroup1.Checked = bValue; checkBoxUserGroup1.Enabled = !bValue; break;
-                case 32: checkBoxUserGroup2.Checked = bValue; checkBoxUserGroup2.Enabled = !bValue; break;
-                case 64: checkBoxUserGroup3.Checked = bValue; checkBoxUserGroup3.Enabled = !bValue; break;
-                case 128: checkBoxUserGroup4.Checked = bValue; checkBoxUserGroup4.Enabled = !bValue; break;
+                case 1: checkBoxPLCG.Checked = bIsChecked; checkBoxPLCG.Enabled = !bIsChecked; break;
+                case 2: checkBoxConfig.Checked = bIsChecked; checkBoxConfig.Enabled = !bIsChecked; break;
+                case 4: checkBoxDownload.Checked = bIsChecked; checkBoxDownload.Enabled = !bIsChecked; break;
+                case 8: checkBoxWEB.Checked = bIsChecked; checkBoxWEB.Enabled = !bIsChecked; break;
+                case 16: checkBoxUserGroup1.Checked = bIsChecked; checkBoxUserGroup1.Enabled = !bIsChecked; break;
+                case 32: checkBoxUserGroup2.Checked = bIsChecked; checkBoxUserGroup2.Enabled = !bIsChecked; break;
+                case 64: checkBoxUserGroup3.Checked = bIsChecked; checkBoxUserGroup3.Enabled = !bIsChecked; break;
+                case 128: checkBoxUserGroup4.Checked = bIsChecked; checkBoxUserGroup4.Enabled = !bIsChecked; break;
             }
         }
 

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Windows;
 using Microsoft.Practices.Prism.Commands;
@@ -34,7 +33,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
             GoOnlineCmd = new DelegateCommand(GoOnlineAction, () => this.wiringCheckContext.Configuration != null);
             DownloadCommand = new DelegateCommand(Download, () => this.wiringCheckContext.Configuration != null && !this.online.IsOnline);
 
-            ((INotifyPropertyChanged)this.online).PropertyChanged += (sender, args) =>
+            this.online.PropertyChanged += (sender, args) =>
             {
                 if (args.PropertyName == "IsOnline")
                 {
@@ -53,7 +52,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
                 }
             };
 
-            ((INotifyPropertyChanged)this.wiringCheckContext).PropertyChanged += (sender, args) =>
+            this.wiringCheckContext.PropertyChanged += (sender, args) =>
             {
                 if (args.PropertyName == "Configuration")
                 {

@@ -59,10 +59,10 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
             CancelCommand = new DelegateCommand(
                 () =>
                 {
-                    DownloadState = State.CANCELING;
+                    UploadState = State.CANCELING;
                     cancelWork();
                 },
-                () => DownloadState == State.UPLOADING);
+                () => UploadState == State.UPLOADING);
 
             CloseCommand = new DelegateCommand(
                 () =>
@@ -70,14 +70,14 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
                     this.progressView.Stop();
                     this.progressView.Close();
                 },
-                () => DownloadState != State.UPLOADING && DownloadState != State.CANCELING);
+                () => UploadState != State.UPLOADING && UploadState != State.CANCELING);
         }
 
         public DelegateCommand CancelCommand { get; private set; }
 
         public DelegateCommand CloseCommand { get; private set; }
 
-        private State DownloadState
+        private State UploadState
         {
             get => state;
             set
@@ -128,7 +128,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
 
         public async void StartUpload()
         {
-            DownloadState = State.UPLOADING;
+            UploadState = State.UPLOADING;
             progressView.Start(CancelCommand, CloseCommand);
 
             var tokenSource = new CancellationTokenSource();
@@ -182,7 +182,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
                 {
                     online.StopPolling();
                 }
-                DownloadState = State.COMPLETED;
+                UploadState = State.COMPLETED;
                 progressView.Stop();
                 progressView.Close();
             }
@@ -190,13 +190,13 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
             {
                 Log.Info(string.Format("ProjectOnlineUpload cancelled {0}", exc.Message));
                 progressView.Stop();
-                DownloadState = State.CANCELED;
+                UploadState = State.CANCELED;
             }
             catch (Exception exc)
             {
                 Log.Error(string.Format("ProjectOnlineUpload failed {0}", exc.Message));
                 progressView.Stop();
-                DownloadState = State.ERROR;
+                UploadState = State.ERROR;
             }
 
             cancelWork = null;

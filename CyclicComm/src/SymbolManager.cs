@@ -93,15 +93,15 @@ namespace CyclicComm
                 {
                     symbol.PcdAccess.Write(writeChannel);
                 }
-            }).ContinueWith((task1) =>
+            }).ContinueWith((writeTask) =>
             {
                 writeChannel.CloseChannel();
-                if (task1.IsFaulted)
+                if (writeTask.IsFaulted)
                 {
-                    if (task1.Exception != null)
+                    if (writeTask.Exception != null)
                     {
-                        log.ErrorFormat("Write {0}", task1.Exception.InnerException.Message);
-                        OnWriteCompleted(new AccessResult(symbolsCopy, task1.Exception.InnerException));
+                        log.ErrorFormat("Write {0}", writeTask.Exception.InnerException.Message);
+                        OnWriteCompleted(new AccessResult(symbolsCopy, writeTask.Exception.InnerException));
                     }
                     return;
                 }
@@ -183,15 +183,15 @@ namespace CyclicComm
                 {
                     symbol.PcdAccess.Read(readChannel);
                 }
-            }).ContinueWith((task1) =>
+            }).ContinueWith((readTask) =>
             {
                 readChannel.CloseChannel();
-                if (task1.IsFaulted)
+                if (readTask.IsFaulted)
                 {
-                    if (task1.Exception != null)
+                    if (readTask.Exception != null)
                     {
-                        log.ErrorFormat("ReadAsync {0}", task1.Exception.InnerException.Message);
-                        OnReadCompleted(new AccessResult(symbolsCopy, task1.Exception.InnerException));
+                        log.ErrorFormat("ReadAsync {0}", readTask.Exception.InnerException.Message);
+                        OnReadCompleted(new AccessResult(symbolsCopy, readTask.Exception.InnerException));
                     }
                     return;
                 }

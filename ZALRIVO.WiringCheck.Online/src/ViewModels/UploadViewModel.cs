@@ -152,8 +152,7 @@ namespace ZALRIVO.WiringCheck.Online.ViewModels
             {
                 await uploadTask;
                 var fileName = wiringCheckContext.Configuration != null ? wiringCheckContext.Configuration.FileName : "";
-                var result = uploadTask.Result;
-                wiringCheckContext.Configuration = result;
+                wiringCheckContext.Configuration = uploadTask.Result;
                 wiringCheckContext.Configuration.FileName = fileName;
                 wiringCheckContext.HasConfigurationChangedSinceLastSave = true;
 

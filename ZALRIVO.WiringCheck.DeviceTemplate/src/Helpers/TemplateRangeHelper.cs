@@ -35,7 +35,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Helpers
             public IEnumerator GetEnumerator()
             {
                 // iterate collection
-                return (IEnumerator) _itemDictionary.GetEnumerator();
+                return _itemDictionary.GetEnumerator();
             }
         }
 

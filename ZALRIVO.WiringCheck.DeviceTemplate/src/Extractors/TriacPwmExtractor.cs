@@ -23,7 +23,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 
         private List<Range> ExtractPwmTimeRanges()
         {
-            List<Range> rangeList = new List<Range>
+            return new List<Range>
             {
                 new Range
                 {
@@ -36,8 +36,6 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
                     To = 3
                 }
             };
-
-            return rangeList;
         }
 
         private void ExtractTimes(List<Range> pwmTimeRanges)

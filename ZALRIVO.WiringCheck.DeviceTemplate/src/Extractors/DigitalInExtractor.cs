@@ -56,11 +56,9 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 				var modeOption = new DigitalInputModeOption(switchMode, debounceTime, releaseTime);
 				
 				var digitalInputs = this.module.Ios.OfType<Digital>().Where(d => d.Index >= range.From && d.Index <= range.To);
+				foreach (var digitalInput in digitalInputs)
 				{
-					foreach (var digitalInput in digitalInputs)
-					{
-						digitalInput.IoOptions.Add(modeOption);
-					}
+					digitalInput.IoOptions.Add(modeOption);
 				}
 			}
 		}

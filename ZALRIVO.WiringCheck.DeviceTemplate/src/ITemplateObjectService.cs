@@ -4,7 +4,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
 {
     public interface  ITemplateObjectService
     {
-        XmlElement GetTemplateFromName(string objetcName);
+        XmlElement GetTemplateFromName(string objectName);
 
         XmlElement TemplateToLanverexDevPropertyNode(string objectName);
     }

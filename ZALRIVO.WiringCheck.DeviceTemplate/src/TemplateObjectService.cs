@@ -10,9 +10,9 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
             get { return SingletonTemplateMgr.Instance; }
         }
 
-        public XmlElement GetTemplateFromName(string objetcName)
+        public XmlElement GetTemplateFromName(string objectName)
         {
-            return TemplateMgr.GetTemplateNode(objetcName, ".") as XmlElement;
+            return TemplateMgr.GetTemplateNode(objectName, ".") as XmlElement;
         }
 
         public XmlElement TemplateToLanverexDevPropertyNode(string objectName)

@@ -10,16 +10,16 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
         private static readonly ILog log = LogManager.GetLogger(typeof(SingletonTemplateMgr));
         private static volatile SingletonTemplateMgr instance;
         private static readonly object syncRoot = new Object();
-        private static string langugage = "en";
+        private static string language = "en";
         private static VersionEx templateVersionStruct;
         private static VersionEx templateVersionContent;
 
         public static string TemplateLanguage
         {
-            get { return langugage; }
+            get { return language; }
             set
             {
-                langugage = value;
+                language = value;
                 LoadTemplates(instance);
             }
         }

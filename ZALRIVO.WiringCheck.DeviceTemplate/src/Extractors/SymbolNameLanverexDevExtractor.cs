@@ -24,8 +24,8 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 			if (transmitMediaSlotPropertyList == null)
 				return;
 
-			foreach (XmlNode mediaMappingCateory in transmitMediaSlotPropertyList) {
-				var mediaMappingIndex = int.Parse(Regex.Match(mediaMappingCateory.Attributes["name"].Value, @"\d+$").Value);
+			foreach (XmlNode mediaMappingCategory in transmitMediaSlotPropertyList) {
+				var mediaMappingIndex = int.Parse(Regex.Match(mediaMappingCategory.Attributes["name"].Value, @"\d+$").Value);
 				var mediumType = DevTool.GetPropertyValueStringFromSlot(slotNode, string.Format("typemedia{0}", mediaMappingIndex));
 
 				var ioType = mediumType == "register" ? typeof(Analog) : typeof(Digital);

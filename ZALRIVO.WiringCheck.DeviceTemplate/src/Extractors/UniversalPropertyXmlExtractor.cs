@@ -50,12 +50,12 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 			}
 
 			var minNodeName = minItemNode.Attributes["name"].Value;
-			var minMinMax = new MinMaxValidator();
-			this.minMaxExtractor.Extract(minItemNode, minMinMax);
+			var minValidator = new MinMaxValidator();
+			this.minMaxExtractor.Extract(minItemNode, minValidator);
 
 			var maxNodeName = maxItemNode.Attributes["name"].Value;
-			var maxMinMax = new MinMaxValidator();
-			this.minMaxExtractor.Extract(maxItemNode, maxMinMax);
+			var maxValidator = new MinMaxValidator();
+			this.minMaxExtractor.Extract(maxItemNode, maxValidator);
 
 			var stringItem = new UniqueRangeItem();
 			stringItem.Name = "specific-universal";
@@ -70,12 +70,12 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors
 			stringItem.MinDisplayName = Language.LabelMinValue;
 			stringItem.MinValue = analogStringItemProps.Min;
 			stringItem.DefaultMinValue = analogStringItemProps.Min;
-			stringItem.MinValidator = minMinMax;
+			stringItem.MinValidator = minValidator;
 			stringItem.MaxName = maxNodeName;
 			stringItem.MaxDisplayName = Language.LabelMaxValue;
 			stringItem.MaxValue = analogStringItemProps.Max;
 			stringItem.DefaultMaxValue = analogStringItemProps.Max;
-			stringItem.MaxValidator = maxMinMax;
+			stringItem.MaxValidator = maxValidator;
 
 			var rangeSelection = new RangeSelectionOption(Language.TextRange);
 			rangeSelection.SelectableItems.Add(stringItem);

@@ -37,11 +37,11 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate
 
         public Controller GetControllerFromTemplate(string objectName)
         {
-            var moduleElementBuilder = new ElementBuilder { ObjectNode = objService.GetTemplateFromName(objectName) };
+            var controllerElementBuilder = new ElementBuilder { ObjectNode = objService.GetTemplateFromName(objectName) };
             var obj = objectName.Contains("controllereline")
                           ? Activator.CreateInstance<ControllerELine>()
                           : Activator.CreateInstance<Controller>();
-            obj.Accept(moduleElementBuilder, objectName);
+            obj.Accept(controllerElementBuilder, objectName);
             return obj;
         }
 

@@ -4,7 +4,7 @@ using ZALRIVO.WiringCheck.DeviceModel.PropertyItem;
 
 namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 	public class StringListItemXmlExtractor<T> : IXmlExtractor<SelectionOption> where T : ISelectableItem {
-		private SelectionOption items;
+		private SelectionOption selection;
 
 		public StringListItemXmlExtractor() {
 			Consider = ConsiderFlags.NonHidden;
@@ -13,10 +13,10 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 		public ConsiderFlags Consider { get; set; }
 
 		public void Extract(XmlNode itemNode, SelectionOption itemSelection) {
-			items = itemSelection;
+			selection = itemSelection;
 
-			items.Name = itemNode.Attributes["name"].Value;
-			items.DefaultItem = itemNode.SelectSingleNode("Default").InnerText;
+			selection.Name = itemNode.Attributes["name"].Value;
+			selection.DefaultItem = itemNode.SelectSingleNode("Default").InnerText;
 
 			string stringListRestriction;
 			if (Consider == (ConsiderFlags.NonHidden | ConsiderFlags.Hidden))
@@ -29,7 +29,7 @@ namespace ZALRIVO.WiringCheck.DeviceTemplate.Extractors {
 				selectableItem.Name = item.Attributes["value"].Value;
 				selectableItem.DisplayName = item.InnerText;
 				itemSelection.SelectableItems.Add(selectableItem);
-				if (items.DefaultItem == selectableItem.Name)
+				if (selection.DefaultItem == selectableItem.Name)
 					itemSelection.SelectedItem = selectableItem;
 			}
 		}

@@ -26,7 +26,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
                 {
                     if (args.PropertyName == "SelectedItem")
                     {
-                        AdaptAccessibilty();
+                        AdaptAccessibility();
                         AdaptAccessibilityToMode();
                     }
                 };
@@ -35,7 +35,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
                 {
                     if (args.PropertyName == "Value")
                     {
-                        AdaptAccessibilty();
+                        AdaptAccessibility();
                     }
                 };
 
@@ -45,7 +45,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
             this.modeSelection.ValidityChanged += BubbleOnValidityChanged;
             this.resetValueOption.ValidityChanged += BubbleOnValidityChanged;
 
-            AdaptAccessibilty();
+            AdaptAccessibility();
             AdaptAccessibilityToMode();
         }
 
@@ -75,7 +75,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
             set
             {
                 SetProperty(ref readOnly, value);
-                AdaptAccessibilty();
+                AdaptAccessibility();
             }
         }
 
@@ -87,7 +87,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.PropertyItem
             }
         }
 
-        private void AdaptAccessibilty()
+        private void AdaptAccessibility()
         {
             if ((ModeSelection == null) || (ResetValueOption == null))
             {

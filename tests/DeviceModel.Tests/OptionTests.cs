@@ -73,7 +73,7 @@ namespace DeviceModel.Tests
             Assert.Contains("Unit", units);
             Assert.Contains("ConvertedValue", units);
             Assert.Equal(7250, analog.ConvertedValue);
-            Assert.Equal(1, DecimalConverter.None.CovertBackTo(1.4));
+            Assert.Equal(1, DecimalConverter.None.ConvertBackTo(1.4));
 
             raw.MaxValue = 5000;
             Assert.False(ranges.IsValid);

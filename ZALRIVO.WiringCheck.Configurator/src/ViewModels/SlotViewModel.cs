@@ -211,7 +211,7 @@ namespace ZALRIVO.WiringCheck.Configurator.ViewModels
                 if (double.TryParse(value.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                 {
                     valueToSetTo = SelectedItem is Analog
-                        ? ((Analog)SelectedItem).Converter.CovertBackTo(result)
+                        ? ((Analog)SelectedItem).Converter.ConvertBackTo(result)
                         : (int)result;
                 }
                 else

@@ -21,7 +21,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.Converters
             return (double)raw / divisor;
         }
 
-        public int CovertBackTo(double value)
+        public int ConvertBackTo(double value)
         {
             return (int)Math.Round(value * divisor);
         }

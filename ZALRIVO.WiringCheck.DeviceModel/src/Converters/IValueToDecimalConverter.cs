@@ -7,6 +7,6 @@ namespace ZALRIVO.WiringCheck.DeviceModel.Converters
     {
         double Convert(int raw);
 
-        int CovertBackTo(double value);
+        int ConvertBackTo(double value);
     }
 }

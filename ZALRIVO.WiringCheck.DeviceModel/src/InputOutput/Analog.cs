@@ -81,7 +81,7 @@ namespace ZALRIVO.WiringCheck.DeviceModel.InputOutput
             }
             set
             {
-                Value = Converter.CovertBackTo(value);
+                Value = Converter.ConvertBackTo(value);
                 OnPropertyChanged();
             }
         }

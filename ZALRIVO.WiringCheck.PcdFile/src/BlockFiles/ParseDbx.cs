@@ -38,7 +38,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
         /// <param name="result">Returns the list</param>
         public static void Parse(StreamReader fpReader, out List<VarSizeBlock> result)
         {
-            bool  status = false;
+            bool  insideDbx = false;
             result = new List<VarSizeBlock>();
             var context = new Context();
 
@@ -50,10 +50,10 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
                     log.Warn("Oops... reached EOL before finding EDBX");
                     return;
                 }
-                if (!status)
+                if (!insideDbx)
                 {
                     if (start.IsMatch(line))
-                        status = true;
+                        insideDbx = true;
                 }
                 else
                 {
@@ -74,15 +74,15 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
         private static void Process(string line, List<VarSizeBlock> result, Context context)
         {
             log.Debug(line);
-            var d3 = element.Match(line);
-            if (!d3.Success)
+            var match = element.Match(line);
+            if (!match.Success)
             {
                 return;
             }
-            int number;
+            int elementSize;
             try
             {
-                number = (int) ParseNumber(d3.Groups[1].ToString());
+                elementSize = (int) ParseNumber(match.Groups[1].ToString());
 
             }
             catch (Exception e)
@@ -93,16 +93,16 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
             if (context.RecLength == -1)
             {
                 // Capture record length = 1st element of block.
-                context.RecLength = (int) ParseNumber(d3.Groups[2].ToString());
+                context.RecLength = (int) ParseNumber(match.Groups[2].ToString());
                 // however, this value doesn't include the size of this element...
-                context.RecLength -= number;
+                context.RecLength -= elementSize;
                 return; 
             }
-            context.RecLength -= number;
+            context.RecLength -= elementSize;
             //  Capture record type - start a new block in context.CurrentBlock
             if (context.RecType == -1)
             {
-                context.RecType = (int) ParseNumber(d3.Groups[2].ToString());
+                context.RecType = (int) ParseNumber(match.Groups[2].ToString());
                 log.InfoFormat("New record type = {0}, size = {1}", context.RecType, context.RecLength);
                 context.CurrentBlock = new VarSizeBlock((ushort)(context.RecType + 700), 0);
                 return;
@@ -111,7 +111,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
             {
                 try
                 {
-                    var data = ParseValue(d3.Groups[2].ToString(), number);
+                    var data = ParseValue(match.Groups[2].ToString(), elementSize);
                     if (data != null)
                         context.CurrentBlock.Add(data);
                     else

@@ -17,12 +17,12 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
         /// <param name="flags">Flags for Container Block</param>
         /// <param name="block">Block to put into the container.</param>
         public ContainerBlock(uint flags, BlockFile block)
-            : base(799, flags, block)
+            : base((uint)BlockType.Container, flags, block)
         {
         }
 
         public ContainerBlock(uint flags, BlockList blocks)
-            : base(799, flags)
+            : base((uint)BlockType.Container, flags)
         {
             // Manually loop around calculating CRC 
             var crc = unchecked((uint) -1);

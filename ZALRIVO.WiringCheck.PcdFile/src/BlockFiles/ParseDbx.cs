@@ -104,7 +104,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.BlockFiles
             {
                 context.RecType = (int) ParseNumber(match.Groups[2].ToString());
                 log.InfoFormat("New record type = {0}, size = {1}", context.RecType, context.RecLength);
-                context.CurrentBlock = new VarSizeBlock((ushort)(context.RecType + 700), 0);
+                context.CurrentBlock = new VarSizeBlock((ushort)(context.RecType + (int)BlockType.Base), 0);
                 return;
             }
             if (context.CurrentBlock != null)

@@ -203,7 +203,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.PcdBuild
             }
 
             var symbolDict = symbols
-                .Where(x => (x.Sym.Type == 3) | (x.Sym.Type == 5))
+                .Where(x => (x.Sym.Type == (int)TYPE.PCD_FTYPE) | (x.Sym.Type == (int)TYPE.PCD_RTYPE))
                 .ToDictionary(k => k.Name, v => new Tuple<string, uint>(v.MediaType, v.MediaValue));
             log.DebugFormat("Process(filter) {0} symbols from {1}", symbolDict.Count, pcdFilename); 
                
@@ -217,7 +217,7 @@ namespace ZALRIVO.WiringCheck.PcdFile.PcdBuild
             filter.symbolName = "*";
             filter.moduleName = "";
             filter.typeFlags = 0xFF;
-            filter.scopeFlags = 1u << 5;
+            filter.scopeFlags = (uint)PCDSCOPEFLAG.PUBLIC;
             filter.byValue = 0;
             filter.value = 0;
 

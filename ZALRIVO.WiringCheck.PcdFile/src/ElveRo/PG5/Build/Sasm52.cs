@@ -354,7 +354,7 @@ namespace ElveRo.PG5.Build
         {
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 81)]
             public string symbolName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = _MAX_PATH)]
             public string moduleName;
             public UInt32 typeFlags;
             public UInt32 scopeFlags;
@@ -590,7 +590,7 @@ namespace ElveRo.PG5.Build
             public string szMacroName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 81)]
             public string szBlockName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = _MAX_PATH)]
             public string szFileName;
         }
 
@@ -603,7 +603,7 @@ namespace ElveRo.PG5.Build
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct PCDDNLDFILEREC
         {
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = _MAX_PATH)]
             public string szRelPath;	   // The path of the downloadable file 
             public UInt32 type; 	           // The type of downloadable file
             public UInt32 number;	       // The number of the downloadable file 

@@ -23,24 +23,22 @@ namespace ZALRIVO.WiringCheck.PcdFile.Services
             // Update Onboard slots
             foreach (OnboardSlot result in config.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
             {
-                OnboardSlot result1 = result;
                 // Get All defined IOs from mapping for the current module
                 MediaMappingFromDbx[] inoutForSlot = mapping.Where(x => x.SlotType == ElveRo.PG5.ConfigurationConversion.SlotTypes.ST_ONBOARD &&
-                    x.ModuleName == result1.Module.Name).ToArray();
+                    x.ModuleName == result.Module.Name).ToArray();
                 foreach (var module in result.Module.Ios)
                 {
-                    var m = module;
                     // Could be speed and improved because order of io from module and order of input from mapping set is the same
-                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr-1 == result1.GetAbsoluteSlotIdx() &&
-                        x.Index == m.Index && x.IsInput == m.IsInput).Select(x => x.Address).ToArray();
+                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr-1 == result.GetAbsoluteSlotIdx() &&
+                        x.Index == module.Index && x.IsInput == module.IsInput).Select(x => x.Address).ToArray();
 
                     if (addressFromMapping.Length != 1)
                     {
-                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result1.Module.Name, result1.GetAbsoluteSlotIdx(), m.Index, m.IsInput ? "input" : "output");
+                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result.Module.Name, result.GetAbsoluteSlotIdx(), module.Index, module.IsInput ? "input" : "output");
                     }
                     else
                     {
-                        m.Address = addressFromMapping[0];
+                        module.Address = addressFromMapping[0];
                     }
                 }
             }
@@ -48,24 +46,22 @@ namespace ZALRIVO.WiringCheck.PcdFile.Services
             // Update expansion slots
             foreach (Slot result in config.FunctionalUnit.EnumerateSlots(false).Where(x => x.Module != null))
             {
-                Slot result1 = result;
                 // Get All defined IOs from mapping for the current module
                 MediaMappingFromDbx[] inoutForSlot = mapping.Where(x => x.SlotType != ElveRo.PG5.ConfigurationConversion.SlotTypes.ST_ONBOARD &&
-                    x.ModuleName == result1.Module.Name).ToArray();
+                    x.ModuleName == result.Module.Name).ToArray();
                 foreach (var module in result.Module.Ios)
                 {
-                    var m = module;
                     // Could be speed and improved because order of io from module and order of input from mapping set is the same
-                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr == result1.GetAbsoluteSlotIdx() &&
-                        x.Index == m.Index && x.IsInput == m.IsInput).Select(x => x.Address).ToArray();
+                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr == result.GetAbsoluteSlotIdx() &&
+                        x.Index == module.Index && x.IsInput == module.IsInput).Select(x => x.Address).ToArray();
 
                     if (addressFromMapping.Length != 1)
                     {
-                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result1.Module.Name, result1.GetAbsoluteSlotIdx(), m.Index, m.IsInput ? "input" : "output");
+                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result.Module.Name, result.GetAbsoluteSlotIdx(), module.Index, module.IsInput ? "input" : "output");
                     }
                     else
                     {
-                        m.Address = addressFromMapping[0];
+                        module.Address = addressFromMapping[0];
                     }
                 }
             }

@@ -21,47 +21,47 @@ namespace ZALRIVO.WiringCheck.PcdFile.Services
             }
 
             // Update Onboard slots
-            foreach (OnboardSlot result in config.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
+            foreach (OnboardSlot onboardSlot in config.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
             {
                 // Get All defined IOs from mapping for the current module
                 MediaMappingFromDbx[] inoutForSlot = mapping.Where(x => x.SlotType == ElveRo.PG5.ConfigurationConversion.SlotTypes.ST_ONBOARD &&
-                    x.ModuleName == result.Module.Name).ToArray();
-                foreach (var module in result.Module.Ios)
+                    x.ModuleName == onboardSlot.Module.Name).ToArray();
+                foreach (var io in onboardSlot.Module.Ios)
                 {
                     // Could be speed and improved because order of io from module and order of input from mapping set is the same
-                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr-1 == result.GetAbsoluteSlotIdx() &&
-                        x.Index == module.Index && x.IsInput == module.IsInput).Select(x => x.Address).ToArray();
+                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr-1 == onboardSlot.GetAbsoluteSlotIdx() &&
+                        x.Index == io.Index && x.IsInput == io.IsInput).Select(x => x.Address).ToArray();
 
                     if (addressFromMapping.Length != 1)
                     {
-                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result.Module.Name, result.GetAbsoluteSlotIdx(), module.Index, module.IsInput ? "input" : "output");
+                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", onboardSlot.Module.Name, onboardSlot.GetAbsoluteSlotIdx(), io.Index, io.IsInput ? "input" : "output");
                     }
                     else
                     {
-                        module.Address = addressFromMapping[0];
+                        io.Address = addressFromMapping[0];
                     }
                 }
             }
 
             // Update expansion slots
-            foreach (Slot result in config.FunctionalUnit.EnumerateSlots(false).Where(x => x.Module != null))
+            foreach (Slot slot in config.FunctionalUnit.EnumerateSlots(false).Where(x => x.Module != null))
             {
                 // Get All defined IOs from mapping for the current module
                 MediaMappingFromDbx[] inoutForSlot = mapping.Where(x => x.SlotType != ElveRo.PG5.ConfigurationConversion.SlotTypes.ST_ONBOARD &&
-                    x.ModuleName == result.Module.Name).ToArray();
-                foreach (var module in result.Module.Ios)
+                    x.ModuleName == slot.Module.Name).ToArray();
+                foreach (var io in slot.Module.Ios)
                 {
                     // Could be speed and improved because order of io from module and order of input from mapping set is the same
-                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr == result.GetAbsoluteSlotIdx() &&
-                        x.Index == module.Index && x.IsInput == module.IsInput).Select(x => x.Address).ToArray();
+                    var addressFromMapping = inoutForSlot.Where(x => x.SlotNbr == slot.GetAbsoluteSlotIdx() &&
+                        x.Index == io.Index && x.IsInput == io.IsInput).Select(x => x.Address).ToArray();
 
                     if (addressFromMapping.Length != 1)
                     {
-                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", result.Module.Name, result.GetAbsoluteSlotIdx(), module.Index, module.IsInput ? "input" : "output");
+                        log.ErrorFormat("Error Module={0} Slot={1} Io index={2} {3}", slot.Module.Name, slot.GetAbsoluteSlotIdx(), io.Index, io.IsInput ? "input" : "output");
                     }
                     else
                     {
-                        module.Address = addressFromMapping[0];
+                        io.Address = addressFromMapping[0];
                     }
                 }
             }

@@ -143,9 +143,9 @@ namespace ZALRIVO.WiringCheck.PcdFile
                 }
             }
             // Update Onboard slots
-            foreach (OnboardSlot result in configuration.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
+            foreach (OnboardSlot onboardSlot in configuration.FunctionalUnit.Controller.OnboardSlots.Where(s => s.Module != null))
             {
-                foreach (InputOutput io in result.Module.Ios.Where(inputOutput => symbols.ContainsKey(inputOutput.SymbolName)))
+                foreach (InputOutput io in onboardSlot.Module.Ios.Where(inputOutput => symbols.ContainsKey(inputOutput.SymbolName)))
                 {
                     io.Address = symbols[io.SymbolName].Item2;
                 }

@@ -106,37 +106,37 @@ namespace ZALRIVO.WiringCheck.PcdFile.Services
                 if (config.inputTransferDefinitionList != null && config.inputTransferDefinitionList.Count > 0)
                 {
                     int index = 0;
-                    foreach (InputTransferDefinition defi in config.inputTransferDefinitionList)
+                    foreach (InputTransferDefinition definition in config.inputTransferDefinitionList)
                     {
-                        var m = new MediaMappingFromDbx
+                        var mapping = new MediaMappingFromDbx
                         {
                             SlotNbr = config.ioSlotConfiguration[0].usGlobalSlotNumber, 
                             IsInput = true, 
-                            Type = defi.DestinationMediaType, 
-                            Address = defi.iDestinationMediaAddress, 
+                            Type = definition.DestinationMediaType, 
+                            Address = definition.iDestinationMediaAddress, 
                             ModuleName = config.sModuleIndentifier, 
                             Index = index++,
                             SlotType = config.slotType
                         };
-                        ret.Add(m);
+                        ret.Add(mapping);
                     }
                 }
                 if (config.outputTransferDefinitionList != null && config.outputTransferDefinitionList.Count > 0)
                 {
                     int index = 0;
-                    foreach (OutputTransferDefinition defi in config.outputTransferDefinitionList)
+                    foreach (OutputTransferDefinition definition in config.outputTransferDefinitionList)
                     {
-                        var m = new MediaMappingFromDbx
+                        var mapping = new MediaMappingFromDbx
                         {
                             SlotNbr = config.ioSlotConfiguration[0].usGlobalSlotNumber, 
                             IsInput = false, 
-                            Type = defi.SourceMediaType, 
-                            Address = defi.iSourceMediaAddress, 
+                            Type = definition.SourceMediaType, 
+                            Address = definition.iSourceMediaAddress, 
                             ModuleName = config.sModuleIndentifier, 
                             Index = index++,
                             SlotType = config.slotType
                         };
-                        ret.Add(m);
+                        ret.Add(mapping);
                     }
                 }
             }

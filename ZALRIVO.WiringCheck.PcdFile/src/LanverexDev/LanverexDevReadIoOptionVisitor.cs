@@ -78,12 +78,12 @@ namespace ZALRIVO.WiringCheck.PcdFile.LanverexDev
             if (!rangeItem.UserDefinedMinMax) return;
 
             string xPath = string.Format("Object/PropertyList/Category/Item[@name='{0}']", rangeItem.MinName);
-            string value = CurrentSlotNode.SelectSingleNode(xPath).InnerText;
-            rangeItem.MinValue = int.Parse(value);
+            string minValue = CurrentSlotNode.SelectSingleNode(xPath).InnerText;
+            rangeItem.MinValue = int.Parse(minValue);
 
             xPath = string.Format("Object/PropertyList/Category/Item[@name='{0}']", rangeItem.MaxName);
-            string value2 = CurrentSlotNode.SelectSingleNode(xPath).InnerText;
-            rangeItem.MaxValue = int.Parse(value2);
+            string maxValue = CurrentSlotNode.SelectSingleNode(xPath).InnerText;
+            rangeItem.MaxValue = int.Parse(maxValue);
         }
     }
 }

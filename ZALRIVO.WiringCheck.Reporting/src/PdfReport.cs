@@ -292,23 +292,23 @@ namespace ZALRIVO.WiringCheck.Reporting
 
                         Unit pageWidth = document.LastSection.PageSetup.PageWidth;
                         Unit pageHeight = document.LastSection.PageSetup.PageHeight;
-                        Unit margin1 = document.LastSection.PageSetup.LeftMargin;
-                        Unit margin2 = document.LastSection.PageSetup.RightMargin;
+                        Unit leftMargin = document.LastSection.PageSetup.LeftMargin;
+                        Unit rightMargin = document.LastSection.PageSetup.RightMargin;
                         
-                        XSize pageOrientation = PageSizeConverter.ToSize(PageSize.A4);
+                        XSize a4Size = PageSizeConverter.ToSize(PageSize.A4);
 
                         if(document.LastSection.PageSetup.Orientation == Orientation.Landscape)
                         {
-                            pageWidth = pageOrientation.Height;
-                            pageHeight = pageOrientation.Width;
+                            pageWidth = a4Size.Height;
+                            pageHeight = a4Size.Width;
                         }
                         else
                         {
-                            pageWidth = pageOrientation.Width;
-                            pageHeight = pageOrientation.Height;
+                            pageWidth = a4Size.Width;
+                            pageHeight = a4Size.Height;
                         }
 
-                        float tableWidth = (float)pageWidth - (float)margin1 - (float)margin2;                                                                        
+                        float tableWidth = (float)pageWidth - (float)leftMargin - (float)rightMargin;                                                                        
 
                         // Create the item table
                         Table table = new Table

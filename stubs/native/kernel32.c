@@ -1,6 +1,6 @@
 /*
  * Stand-in for the one Windows kernel32.dll function the code calls, GetPrivateProfileStringA, built by
- * gcc into libkernel32.so (reached through the dllmap in the 011 assembly's .dll.config).
+ * gcc into libkernel32.so (reached through the dllmap in ZALRIVO.WiringCheck.PcdFile.dll.config).
  * Reads an INI file: "[section]" lines, "key=value" lines, ';' or '#' comment lines; section and key
  * are compared case-insensitively, blanks around them and the value are cut, and one pair of quotes
  * around the value is dropped. A NULL key returns the section's keys, a NULL section the section
